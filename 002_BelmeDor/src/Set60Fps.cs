@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Set60Fps : MonoBehaviour {
+    
+	void Start () {
+	}
+	
+	
+}
