@@ -22,6 +22,7 @@ public class MainControl : MonoBehaviour {
 	public GameObject pushInfoPrefab;
 	public GameObject gameOverUI;
 
+	[SerializeField]
 	private string DOMAIN_CFG_URL = "http://dl.res.gamehub.example/domain_config.json";
 	private string RESOURCE_URL = string.Empty;
 	private string ANDROID_DOMAIN = "android/";

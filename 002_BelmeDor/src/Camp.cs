@@ -1,0 +1,8 @@
+/// <summary>
+/// Which side a mini-map icon belongs to.
+/// </summary>
+public enum Camp
+{
+    Player,
+    Enemy
+}

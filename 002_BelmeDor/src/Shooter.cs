@@ -1,0 +1,28 @@
+using UnityEngine;
+
+/// <summary>
+/// The kill-target gun. PlayerManager shows gun (and plays its AudioSource) while firing and shakes
+/// shooter; each Fire shoots through the centre of the view and kills the Enemy it hits.
+/// </summary>
+public class Shooter : MonoBehaviour
+{
+    public GameObject gun;
+    public Transform shooter;
+
+    /// <summary>
+    /// index counts the shots of one burst (0, 1, 2); every shot aims the same way.
+    /// </summary>
+    public void Fire(int index)
+    {
+        Ray ray = Camera.main.ViewportPointToRay(new Vector3(0.5f, 0.5f, 0));
+        RaycastHit hit;
+        if (Physics.Raycast(ray, out hit, Mathf.Infinity))
+        {
+            Enemy enemy = hit.collider.GetComponentInParent<Enemy>();
+            if (enemy != null)
+            {
+                enemy.Die();
+            }
+        }
+    }
+}
