@@ -156,6 +156,10 @@ namespace Host
                 case ParticleSystem p: return (p.isPlaying ? "playing" : "stopped") + ", startSize " + F(p.startSize);
                 case Rigidbody rb: return "velocity " + rb.velocity + (rb.useGravity ? " gravity" : "");
                 case Collider col: return (col.enabled ? "" : "disabled ") + (col.isTrigger ? "trigger " : "") + "bounds " + col.bounds.min + ".." + col.bounds.max;
+                case Light l: return "intensity " + F(l.intensity);
+                case GUIText gt: return "\"" + gt.text + "\"";
+                case TextMesh tm: return "\"" + tm.text + "\"";
+                case MeshFilter mf: return "colors " + string.Join(" ", mf.mesh.colors.Take(4).Select(c => Value(c))) + (mf.mesh.colors.Length > 4 ? " ..." : "");
                 case Renderer ren: return (ren.enabled ? "shown" : "hidden") + " " + string.Join(" ", ren.material.properties.Select(p => p.Key + "=" + Value(p.Value)));
             }
             if (c.GetType().Assembly == typeof(Engine).Assembly) return "";

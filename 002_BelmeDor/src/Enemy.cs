@@ -3,8 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// Kill-target enemy. Walks a random EnemyManager path at GameManager's enemy speed. Reaching the
-/// last waypoint costs the player one HP; being shot counts a kill. Either way its mini-map icon is
-/// dropped and the enemy goes.
+/// last waypoint costs the player one HP; being shot counts a kill. Either way the enemy goes; its
+/// mini-map icon and tag are dropped whenever it is destroyed (GameManager clears enemies at game over).
 /// </summary>
 public class Enemy : MonoBehaviour
 {
@@ -53,7 +53,11 @@ public class Enemy : MonoBehaviour
         // Destroy waits for the end of the frame, so dead keeps a second hit or the path end from
         // counting again.
         dead = true;
-        MiniMapManager.Instance.UpdateIcons(transform);
         Destroy(gameObject);
+    }
+
+    private void OnDestroy()
+    {
+        MiniMapManager.Instance.UpdateIcons(transform);
     }
 }

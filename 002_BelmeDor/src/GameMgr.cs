@@ -24,7 +24,8 @@ public class GameMgr : MonoBehaviour
     //得分
     private int score = 0;
 
-    public GAMEMODE gameMode;
+    // Static, so the mode chosen in the menu scene reaches the game scene's GameMgr.
+    public static GAMEMODE gameMode;
     /// <summary>
     /// Static, so the flag outlives a scene load. OnDisable clears it.
     /// </summary>

@@ -211,6 +211,8 @@ public class PlayerManager : MonoBehaviour
     {
         firing = false;
         EndFire?.Invoke();
+        // Disabled, so a trigger still held does not start firing again once the game is lost.
+        enabled = false;
     }
 
     private void OnDestroy()

@@ -1,8 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// The kill-target gun. PlayerManager shows gun (and plays its AudioSource) while firing and shakes
-/// shooter; each Fire shoots through the centre of the view and kills the Enemy it hits.
+/// The kill-target gun, on the player's view camera. PlayerManager shows gun (and plays its
+/// AudioSource) while firing and shakes shooter; each Fire shoots through the centre of this view
+/// (not Camera.main, which may be the lobby's camera below the game) and kills the Enemy it hits.
 /// </summary>
 public class Shooter : MonoBehaviour
 {
@@ -14,7 +15,7 @@ public class Shooter : MonoBehaviour
     /// </summary>
     public void Fire(int index)
     {
-        Ray ray = Camera.main.ViewportPointToRay(new Vector3(0.5f, 0.5f, 0));
+        Ray ray = GetComponent<Camera>().ViewportPointToRay(new Vector3(0.5f, 0.5f, 0));
         RaycastHit hit;
         if (Physics.Raycast(ray, out hit, Mathf.Infinity))
         {

@@ -12,7 +12,7 @@ public class UIMenu : MonoBehaviour {
     public void SelectMode(int n)
     {
         // n must match a GAMEMODE value. The mode is stored before build scene 2 loads.
-        GameMgr.Instance.gameMode = (GAMEMODE)n;
+        GameMgr.gameMode = (GAMEMODE)n;
        SceneManager.LoadScene(2);
     }
 

@@ -20,7 +20,7 @@ namespace Host
             Obj("GameFactory").AddComponent<GameFactory>();
             Obj("UmengManager").AddComponent<UmengManager>();
 
-            var canvas = Ui("Canvas", null);
+            var canvas = Ui("LobbyCanvas", null);
             canvas.AddComponent<Canvas>();
             var coverFlowUI = Ui("CoverFlowUI", canvas);
             var coverFlow = Ui("CoverFlow", coverFlowUI);
@@ -38,7 +38,7 @@ namespace Host
             var leave = returnUI.AddComponent<leaveGameButton>();
             Btn("BtnReturn", returnUI, leave, "leavegame");
             var gyro = Ui("gyroWarning", canvas, false);
-            var gameOver = Ui("gameOverUI", canvas, false);
+            var gameOver = Ui("gameOverUI", canvas);
             var score = Ui("ScorePanel", gameOver);
             Label("ThisScore", score);
             Label("BestScore", score);

@@ -34,6 +34,11 @@ namespace UnityEngine
         /// <summary>Clears all objects, scenes, time, input, prefs and recordings.</summary>
         public static void Reset()
         {
+            // as when the player stops, the last run's objects are disabled and destroyed (OnDisable, OnDestroy),
+            // so the handlers they added to static events go with them
+            foreach (var go in Roots()) DestroyNow(go);
+            // what the last run made is gone (fake null) for statics that still hold it
+            foreach (var go in objects) { go.destroyed = true; foreach (var c in go.components) c.destroyed = true; }
             objects.Clear(); awake.Clear(); started.Clear(); destroyQueue.Clear(); coroutines.Clear();
             invokes.Clear(); endOfFrame.Clear(); deferred.Clear(); deferDepth = 0; CreatingAsset = false; buildingScene = null;
             SceneManager.ResetScenes();
@@ -63,7 +68,8 @@ namespace UnityEngine
             foreach (var b in Live<MonoBehaviour>()) if (b.isActiveAndEnabled && started.Contains(b)) Message(b, "LateUpdate");
             foreach (var cam in Live<Camera>()) if (cam.isActiveAndEnabled)
                 foreach (var b in cam.gameObject.components.OfType<MonoBehaviour>().ToList()) if (b.isActiveAndEnabled && started.Contains(b)) Message(b, "OnRenderImage", new RenderTexture(), new RenderTexture());
-            foreach (var b in Live<MonoBehaviour>()) if (b.isActiveAndEnabled && started.Contains(b)) Message(b, "OnGUI");
+            // each script's OnGUI starts from the default GUI colour and skin
+            foreach (var b in Live<MonoBehaviour>()) if (b.isActiveAndEnabled && started.Contains(b) && FindMethod(b.GetType(), "OnGUI") != null) { GUI.color = new Color(1, 1, 1, 1); GUI.skin = GUI.defaultSkin; Message(b, "OnGUI"); }
             ProcessDestroys();
             foreach (var a in endOfFrame.ToList()) { endOfFrame.Remove(a); a(); }
             ProcessDestroys();
@@ -197,7 +203,8 @@ namespace UnityEngine
                 {
                     var g = t.gameObject;
                     bool active = g.activeInHierarchy;
-                    foreach (var c in g.components.ToList()) DestroyComponent(c, active);
+                    // the Transform goes last: OnDisable and OnDestroy still see where the object is, as in Unity
+                    foreach (var c in g.components.Skip(1).Append(g.transform).ToList()) DestroyComponent(c, active);
                     g.destroyed = true;
                     Physics.Forget(g);
                     objects.Remove(g);

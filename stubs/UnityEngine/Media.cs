@@ -14,7 +14,8 @@ namespace UnityEngine
     {
         public int cullingMask = -1;
         public float fieldOfView = 60f;
-        public static Camera main { get { return Engine.Live<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera")); } }
+        // the one made last: a game loaded on top of the lobby aims with its own camera, not the lobby's
+        public static Camera main { get { return Engine.Live<Camera>().LastOrDefault(c => c.enabled && c.CompareTag("MainCamera")); } }
         float Tan { get { return (float)Math.Tan(fieldOfView * Math.PI / 360); } }
         float Aspect { get { return (float)Screen.width / Screen.height; } }
         public Vector3 WorldToViewportPoint(Vector3 p)
@@ -171,7 +172,8 @@ namespace UnityEngine
     public class GUISkin : Object { public GUIStyle label = new GUIStyle(); }
     public static class GUI
     {
-        public static GUISkin skin = new GUISkin();
+        internal static readonly GUISkin defaultSkin = new GUISkin();
+        public static GUISkin skin = defaultSkin;
         public static Color color = new Color(1, 1, 1, 1);
         static string R(Rect r) { return "(" + r.x + ", " + r.y + ", " + r.width + ", " + r.height + ")"; }
         public static void Label(Rect position, string text) { Label(position, text, skin.label); }

@@ -114,6 +114,8 @@ namespace UnityEngine
             foreach (var p in now.Where(p => !touching.Contains(p)).ToList())
             {
                 touching.Add(p);
+                // both get it, even when the first one's handler turns itself off (a pooled bullet)
+                if (!p.Item1.Live || !p.Item2.Live) continue;
                 Send(p.Item1, "OnTriggerEnter", p.Item2); Send(p.Item2, "OnTriggerEnter", p.Item1);
             }
             foreach (var p in touching.Where(p => !now.Contains(p)).ToList())
@@ -126,7 +128,7 @@ namespace UnityEngine
 
         static void Send(Collider to, string message, Collider other)
         {
-            if (!to.Live || !other.Live) return;
+            if (!to.Live) return;
             foreach (var b in to.gameObject.components.OfType<MonoBehaviour>().ToList()) if (b.isActiveAndEnabled) Engine.Message(b, message, other);
         }
 
@@ -135,7 +137,7 @@ namespace UnityEngine
             return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, -1);
         }
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Raycast(ray, out hitInfo, maxDistance, -1); }
-        // The nearest enabled collider on the layers asked for.
+        // The nearest enabled collider on the layers asked for; one the ray starts inside is not hit (Unity's note on Raycast).
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
             hitInfo = new RaycastHit();
@@ -143,7 +145,7 @@ namespace UnityEngine
             foreach (var c in Colliders())
             {
                 if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
-                if (Slab(ray, c.bounds, out float dist, out Vector3 normal) && dist <= maxDistance && dist < best)
+                if (Slab(ray, c.bounds, out float dist, out Vector3 normal) && dist > 0 && dist <= maxDistance && dist < best)
                 {
                     best = dist;
                     hitInfo = new RaycastHit { collider = c, distance = dist, point = ray.origin + ray.direction * dist, normal = normal };

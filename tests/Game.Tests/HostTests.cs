@@ -13,7 +13,7 @@ namespace Game.Tests
             string tree = Run("tree");
             Assert.Contains("MainControl [MainControl]", tree);
             Assert.Contains("GameCard(Clone)", tree);
-            Assert.Contains("CoverFlow: cardPrefab=GameCard", Run("show Canvas/CoverFlowUI/CoverFlow"));
+            Assert.Contains("CoverFlow: cardPrefab=GameCard", Run("show LobbyCanvas/CoverFlowUI/CoverFlow"));
             Assert.Empty(Recorder.exceptions);
         }
     }

@@ -68,15 +68,58 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheCentredCardStartsItsGameOnTopOfTheLobbyAndEscapeLeavesIt()
+        {
+            Load("Main");
+            Run("tick 10");
+            var card = Card("Wave Defence").gameObject;
+            card.GetComponentInChildren<Button>().Click();
+            Assert.Equal(0f, card.transform.localPosition.x);
+            card.GetComponentInChildren<Button>().Click();
+            Assert.True(Obj("LobbyCanvas/loadingUI").activeSelf);
+            Run("tick 5");
+            Assert.Equal("WaveDefence", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            Assert.True(Obj("LobbyCanvas/returnUI").activeSelf);
+            Assert.False(Obj("LobbyCanvas/loadingUI").activeSelf);
+            Assert.False(Obj("LobbyCanvas/CoverFlowUI").activeSelf);
+
+            Run("key R");
+            Run("tick 5");
+            Assert.Contains("scene WaveDefence (active)", Run("tree"));
+            Run("key Escape");
+            Run("tick 5");
+            Assert.DoesNotContain("WaveDefence", Run("tree"));
+            Assert.True(Obj("LobbyCanvas/CoverFlowUI").activeSelf);
+            Assert.False(Obj("LobbyCanvas/returnUI").activeSelf);
+            Assert.Equal(0f, card.transform.localPosition.x);
+        }
+
+        [Fact]
+        public void AnExternalCardGoesToThePlatformWhichAnswersNothingOffThePhone()
+        {
+            Load("Main");
+            Run("tick 80");
+            Load("Main");
+            Run("tick 10");
+            var card = Card("Gun Duel");
+            CoverFlow.sharedInstance.moveSlider(CoverFlow.photos.IndexOf(card.gameObject));
+            card.GetComponentInChildren<Button>().Click();
+            Run("tick 5");
+            Assert.Contains("open param 11", Logs);
+            Assert.False(card.isShow);
+            Assert.Equal("Main", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        }
+
+        [Fact]
         public void GameOverShowsThisScoreAndTheBestKeptPerScene()
         {
             Load("Main");
             Run("tick 10");
             Run("call MainControl MainControl.GameOver 30");
             Run("call MainControl MainControl.GameOver 20");
-            Assert.True(Obj("Canvas/gameOverUI/ScorePanel").activeInHierarchy);
-            Assert.EndsWith("20", Get<Text>("Canvas/gameOverUI/ScorePanel/ThisScore").text);
-            Assert.EndsWith("30", Get<Text>("Canvas/gameOverUI/ScorePanel/BestScore").text);
+            Assert.True(Obj("LobbyCanvas/gameOverUI/ScorePanel").activeInHierarchy);
+            Assert.EndsWith("20", Get<Text>("LobbyCanvas/gameOverUI/ScorePanel/ThisScore").text);
+            Assert.EndsWith("30", Get<Text>("LobbyCanvas/gameOverUI/ScorePanel/BestScore").text);
             Assert.Equal(30, PlayerPrefs.GetInt("highMain", 0));
         }
 
@@ -85,11 +128,11 @@ namespace Game.Tests
         {
             Load("Main");
             Run("tick 10");
-            Assert.True(Obj("Canvas/pushInfoUI").activeSelf);
-            Assert.StartsWith("clicked", Run("click Canvas/pushInfoUI/PushInfo(Clone)/Button"));
+            Assert.True(Obj("LobbyCanvas/pushInfoUI").activeSelf);
+            Assert.StartsWith("clicked", Run("click LobbyCanvas/pushInfoUI/PushInfo(Clone)/Button"));
             Assert.Equal("https://example.com/news/season", Recorder.openedUrls.Single());
-            Assert.False(Obj("Canvas/updateUI").activeSelf);
-            Assert.Equal(1, Get<Button>("Canvas/updateUI/BtnUpdate").onClick.ListenerCount);
+            Assert.False(Obj("LobbyCanvas/updateUI").activeSelf);
+            Assert.Equal(1, Get<Button>("LobbyCanvas/updateUI/BtnUpdate").onClick.ListenerCount);
         }
 
         [Fact]
@@ -97,8 +140,8 @@ namespace Game.Tests
         {
             Load("Main");
             Run("tick 10");
-            Assert.False(Obj("Canvas/UI/bok").activeSelf);
-            Assert.True(Obj("Canvas/UI/bnok").activeSelf);
+            Assert.False(Obj("LobbyCanvas/UI/bok").activeSelf);
+            Assert.True(Obj("LobbyCanvas/UI/bnok").activeSelf);
             Assert.All(Cards(), c => Assert.False(c.transform.Find("Progress Bar").gameObject.activeSelf));
         }
 
