@@ -38,8 +38,9 @@ namespace Host
             var leave = returnUI.AddComponent<leaveGameButton>();
             Btn("BtnReturn", returnUI, leave, "leavegame");
             var gyro = Ui("gyroWarning", canvas, false);
-            var gameOver = Ui("gameOverUI", canvas);
-            var score = Ui("ScorePanel", gameOver);
+            var gameOver = Ui("gameOverUI", canvas, false);
+            Label("Text", gameOver, "Game Over");
+            var score = Ui("ScorePanel", canvas);
             Label("ThisScore", score);
             Label("BestScore", score);
             score.AddComponent<highscoremanager>();

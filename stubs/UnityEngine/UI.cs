@@ -45,11 +45,13 @@ namespace UnityEngine.UI
     {
         public class ButtonClickedEvent : UnityEvent { }
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
-        /// <summary>What a click does: the listeners run when the button is active and interactable.</summary>
+        /// <summary>What a click does (for the host and tests): the listeners run when the button is active and interactable.</summary>
         public bool Click()
         {
             if (!isActiveAndEnabled || !interactable) return false;
-            onClick.Invoke();
+            // the event system logs a listener's exception and goes on
+            try { onClick.Invoke(); }
+            catch (Exception ex) { Engine.ReportException(ex); }
             return true;
         }
     }

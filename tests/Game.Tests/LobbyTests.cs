@@ -95,6 +95,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheFirstArGameCardLoadsTheHubWithItsPassDataAndNoReturnButton()
+        {
+            Load("Main");
+            Run("tick 10");
+            Cards()[0].GetComponentInChildren<Button>().Click();
+            Run("tick 5");
+            Assert.Equal("A1", MainControl.passdata);
+            Assert.Equal("IN11", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            Assert.False(Obj("LobbyCanvas/returnUI").activeSelf);
+        }
+
+        [Fact]
         public void AnExternalCardGoesToThePlatformWhichAnswersNothingOffThePhone()
         {
             Load("Main");
@@ -117,9 +129,9 @@ namespace Game.Tests
             Run("tick 10");
             Run("call MainControl MainControl.GameOver 30");
             Run("call MainControl MainControl.GameOver 20");
-            Assert.True(Obj("LobbyCanvas/gameOverUI/ScorePanel").activeInHierarchy);
-            Assert.EndsWith("20", Get<Text>("LobbyCanvas/gameOverUI/ScorePanel/ThisScore").text);
-            Assert.EndsWith("30", Get<Text>("LobbyCanvas/gameOverUI/ScorePanel/BestScore").text);
+            Assert.True(Obj("LobbyCanvas/ScorePanel").activeInHierarchy);
+            Assert.EndsWith("20", Get<Text>("LobbyCanvas/ScorePanel/ThisScore").text);
+            Assert.EndsWith("30", Get<Text>("LobbyCanvas/ScorePanel/BestScore").text);
             Assert.Equal(30, PlayerPrefs.GetInt("highMain", 0));
         }
 

@@ -82,7 +82,7 @@ namespace BelmeDor
             FishPanel.TxtScore.text = string.Empty + GameScore;
             FishPanel.TxtTime.text = string.Empty + Time;
             FishPanel.TxtBulletNum.text = string.Empty + BulletNum;
-            GameObject.Find("ARCanvas/ARCamera/MobileCamImg").gameObject.SetActive(true);
+            GameObject.Find("ARCanvas").transform.Find("ARCamera/MobileCamImg").gameObject.SetActive(true);
 
 
             // Pools and the player must exist before createFishes, which parents fish to

@@ -175,6 +175,12 @@ namespace BelmeDor
             mEffectList[name] = _effect_new;
         }
 
+        //每帧释放播放完的音效
+        void Update()
+        {
+            Check();
+        }
+
         public void Check()
         {
             mOnLoadList.Clear();
