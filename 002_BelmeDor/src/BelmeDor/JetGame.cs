@@ -81,7 +81,8 @@ namespace BelmeDor
             JetPanel.HpSlider.fillAmount = 1;
 
 			// 开启AR相机
-			GameObject.Find("ARCanvas/ARCamera/MobileCamImg").gameObject.SetActive(true);
+			// GameObject.Find skips the image while it is off (as QuitGame leaves it), so it is reached from its canvas.
+			GameObject.Find("ARCanvas").transform.Find("ARCamera/MobileCamImg").gameObject.SetActive(true);
 
             PlayerTrans = GameObject.Find("Player").transform;
             JetGamePanel panel = UIManager.Instance.GetPanel<JetGamePanel>(PanelName.JetGamePanel);

@@ -64,7 +64,8 @@ namespace BelmeDor
         public void InitData(int level){
 
 			Debug.LogError("开始UFO 第"+level+"关");
-			GameObject.Find("ARCanvas/ARCamera/MobileCamImg").gameObject.SetActive(true);
+			// GameObject.Find skips the image while it is off (as QuitGame leaves it), so it is reached from its canvas.
+			GameObject.Find("ARCanvas").transform.Find("ARCamera/MobileCamImg").gameObject.SetActive(true);
             m_Level = level;
             //Init
             Round = 0;

@@ -42,11 +42,10 @@ namespace BelmeDor
             if (other.gameObject.tag == Tags.Bullet.ToString())
             {
                 Debug.LogError("被击中");               
-                UFOGame.Instance.StartNewRound();
-                // Destroy takes effect at frame end, so the object is still valid for OnHitted on
-                // the next line.
-                Destroy(this.gameObject);
+                // Scored before the next round starts, so the last hit counts in the result.
                 UFOGame.Instance.OnHitted(this.gameObject);
+                UFOGame.Instance.StartNewRound();
+                Destroy(this.gameObject);
             }
             
 
