@@ -35,7 +35,6 @@ public class DamageManager : MonoBehaviour
 		}
 		else
 		{
-			transform.rotation = Quaternion.LookRotation(dir);
 			transform.position += dir.normalized * Speed * Time.deltaTime;
 		}
 	}

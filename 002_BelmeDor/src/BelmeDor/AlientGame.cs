@@ -32,7 +32,7 @@ namespace BelmeDor
 
             JsManager = GameObject.Find("AlientGameJs").GetComponent<AlientGameJs>();
 
-            GameObject.Find("ARCanvas/ARCamera/MobileCamImg").gameObject.SetActive(false);
+            GameObject.Find("ARCanvas").transform.Find("ARCamera/MobileCamImg").gameObject.SetActive(false);
 
             m_Start = true;
         }
@@ -55,14 +55,14 @@ namespace BelmeDor
 
             AlientEndPanel endPanel = UIManager.Instance.ShowPanel<AlientEndPanel>(PanelName.AlientEndPanel);
             endPanel.TxtScore.text = LocalizationManager.GetInstance.GetValue("score") + JsManager.Score;
-            endPanel.TxtWave.text = LocalizationManager.GetInstance.GetValue("level") + JsManager.Score;
+            endPanel.TxtWave.text = LocalizationManager.GetInstance.GetValue("level") + JsManager.Wave;
             endPanel.BtnAgain.onClick.AddListener(Reload);
             // Back restores the listener, removes the Js object, and stops Update's end check
             // before tearing down and unloading both scenes.
             endPanel.BtnBack.onClick.AddListener(() =>
             {
                 mainListener.enabled = true;
-                GameObject.Find("ARCanvas/ARCamera/MobileCamImg").gameObject.SetActive(false);
+                GameObject.Find("ARCanvas").transform.Find("ARCamera/MobileCamImg").gameObject.SetActive(false);
                 if (JsManager != null && JsManager.gameObject != null)
                     GameObject.Destroy(JsManager.gameObject);
                 m_Start = false;
@@ -104,7 +104,7 @@ namespace BelmeDor
         public void QuitGame()
         {
             mainListener.enabled = true;
-            GameObject.Find("ARCanvas/ARCamera/MobileCamImg").gameObject.SetActive(false);
+            GameObject.Find("ARCanvas").transform.Find("ARCamera/MobileCamImg").gameObject.SetActive(false);
             Destroy(JsManager.gameObject);
             m_Start = false;
             DestroyGame();

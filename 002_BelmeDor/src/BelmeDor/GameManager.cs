@@ -302,11 +302,9 @@ namespace BelmeDor
             m_Loding.SetActive(true);
             // Mask 0 makes the AR camera render no layers at all while the alien game runs.
             m_ARCanvas.transform.Find("ARCamera").GetComponent<Camera>().cullingMask = 0;
-            AlientGamePanel panel = UIManager.Instance.ShowPanel<AlientGamePanel>(PanelName.AlientGamePanel);
-            panel.BtnBack.onClick.AddListener(() =>
-            {
-                AlientGame.Instance.QuitGame();
-            });
+            // The panel's back button leaves to the lobby itself. QuitGame on it as well would reopen
+            // the menu, which with passdata A3 loads the game again over the lobby.
+            UIManager.Instance.ShowPanel<AlientGamePanel>(PanelName.AlientGamePanel);
             AsyncOperation operation = SceneManager.LoadSceneAsync("AlientGame", LoadSceneMode.Additive);
             StartCoroutine(LoadSceneCallBack(operation, GameName.AlientShoot, level));
             
