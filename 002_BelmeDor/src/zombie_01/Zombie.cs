@@ -3,15 +3,12 @@ using UnityEngine.AI;
 
 namespace zombie_01 {
 	/// <summary>
-	/// A zombie: walks to the object tagged "Player" and, in reach, hits it every AttackTime seconds
-	/// through PlayerHp.DHp. BeHit takes one HP and HitHead all of it; at 0 it counts a kill on Num and
-	/// is removed after DieTime. Player never hits a zombie at 0, so it dies only once.
+	/// A zombie: walks to the object tagged "Player" and, within 2 units, hits it every 2 s through
+	/// PlayerHp.DHp. BeHit takes one HP and HitHead all of it; at 0 it counts a kill on Num and is
+	/// removed 2 s later. Player never hits a zombie at 0, so it dies only once.
 	/// </summary>
 	public class Zombie : MonoBehaviour {
 		public int _ZombieHp = 3;
-		public float AttackDistance = 2;
-		public float AttackTime = 2;
-		public float DieTime = 2;
 		private NavMeshAgent agent;
 		private Animator _animator;
 		private Transform player;
@@ -30,12 +27,12 @@ namespace zombie_01 {
 			if (_ZombieHp == 0) {
 				return;
 			}
-			if (Vector3.Distance (player.position, transform.position) <= AttackDistance) {
+			if (Vector3.Distance (player.position, transform.position) <= 2) {
 				agent.ResetPath ();
-				// The first hit lands on the first frame in reach, then every AttackTime seconds.
+				// The first hit lands on the first frame in reach, then every 2 s.
 				timer -= Time.deltaTime;
 				if (timer < 0) {
-					timer = AttackTime;
+					timer = 2;
 					_animator.SetTrigger ("Attack");
 					playerHp.DHp ();
 				}
@@ -57,7 +54,7 @@ namespace zombie_01 {
 			agent.ResetPath ();
 			_animator.SetTrigger ("Dead");
 			FindObjectOfType<Num> ().Dnum ();
-			Destroy (gameObject, DieTime);
+			Destroy (gameObject, 2);
 		}
 	}
 }
