@@ -6,30 +6,21 @@ using UnityEngine;
 public static class iTween
 {
     // Punches the object's localScale by amount: a decaying wobble about its scale, back to it
-    // after time seconds. A new punch on an object already punching restarts from its first scale.
-    public static void PunchScale(GameObject target, Vector3 amount, float time)
-    {
-        iTweenPunchScale tween = target.GetComponent<iTweenPunchScale>();
-        if (tween == null || tween.Done)
-        {
-            tween = target.AddComponent<iTweenPunchScale>();
-            tween.StartScale = target.transform.localScale;
-        }
-        tween.Amount = amount;
-        tween.Duration = time;
-        tween.Elapsed = 0;
-    }
+    // after time seconds.
+    public static void PunchScale(GameObject target, Vector3 amount, float time) { Tween<iTweenPunchScale>(target, amount, time); }
 
     // Shakes the object's localPosition by up to amount on each axis, shrinking to nothing, back to
-    // its position after time seconds. A new shake on an object already shaking restarts from its
-    // first position.
-    public static void ShakePosition(GameObject target, Vector3 amount, float time)
+    // its position after time seconds.
+    public static void ShakePosition(GameObject target, Vector3 amount, float time) { Tween<iTweenShakePosition>(target, amount, time); }
+
+    // A new call on an object already running one of that kind restarts it from its first value.
+    static void Tween<T>(GameObject target, Vector3 amount, float time) where T : iTweenBase
     {
-        iTweenShakePosition tween = target.GetComponent<iTweenShakePosition>();
+        T tween = target.GetComponent<T>();
         if (tween == null || tween.Done)
         {
-            tween = target.AddComponent<iTweenShakePosition>();
-            tween.StartPosition = target.transform.localPosition;
+            tween = target.AddComponent<T>();
+            tween.Begin();
         }
         tween.Amount = amount;
         tween.Duration = time;
@@ -37,57 +28,44 @@ public static class iTween
     }
 }
 
-public class iTweenPunchScale : MonoBehaviour
+public abstract class iTweenBase : MonoBehaviour
 {
-    internal Vector3 StartScale;
     internal Vector3 Amount;
     internal float Duration;
     internal float Elapsed;
     internal bool Done;
+
+    internal abstract void Begin();
+    // p runs from 0 to 1 over the time; at the end the first value is put back.
+    protected abstract void Apply(float p, bool end);
 
     void Update()
     {
         if (Done)
             return;
         Elapsed += Time.deltaTime;
-        if (Elapsed >= Duration)
-        {
-            transform.localScale = StartScale;
-            Done = true;
+        Done = Elapsed >= Duration;
+        Apply(Mathf.Clamp01(Elapsed / Duration), Done);
+        if (Done)
             Destroy(this);
-            return;
-        }
-        float p = Mathf.Clamp01(Elapsed / Duration);
-        // three swings that die away, ending on the start scale
-        float k = Mathf.Sin(p * Mathf.PI * 6) * Mathf.Exp(-4 * p);
-        transform.localScale = StartScale + Amount * k;
     }
 }
 
-public class iTweenShakePosition : MonoBehaviour
+public class iTweenPunchScale : iTweenBase
 {
-    internal Vector3 StartPosition;
-    internal Vector3 Amount;
-    internal float Duration;
-    internal float Elapsed;
-    internal bool Done;
+    Vector3 start;
+    internal override void Begin() { start = transform.localScale; }
+    // three swings that die away, ending on the start scale
+    protected override void Apply(float p, bool end) { transform.localScale = end ? start : start + Amount * (Mathf.Sin(p * Mathf.PI * 6) * Mathf.Exp(-4 * p)); }
+}
 
-    void Update()
+public class iTweenShakePosition : iTweenBase
+{
+    Vector3 start;
+    internal override void Begin() { start = transform.localPosition; }
+    protected override void Apply(float p, bool end)
     {
-        if (Done)
-            return;
-        Elapsed += Time.deltaTime;
-        if (Elapsed >= Duration)
-        {
-            transform.localPosition = StartPosition;
-            Done = true;
-            Destroy(this);
-            return;
-        }
-        float left = 1 - Mathf.Clamp01(Elapsed / Duration);
-        Vector3 offset = new Vector3(Random.Range(-Amount.x, Amount.x),
-                                     Random.Range(-Amount.y, Amount.y),
-                                     Random.Range(-Amount.z, Amount.z));
-        transform.localPosition = StartPosition + offset * left;
+        Vector3 offset = new Vector3(Random.Range(-Amount.x, Amount.x), Random.Range(-Amount.y, Amount.y), Random.Range(-Amount.z, Amount.z));
+        transform.localPosition = end ? start : start + offset * (1 - p);
     }
 }

@@ -16,10 +16,7 @@ namespace Game.Tests
         // the lobby's alien card: the hub with passdata A3 goes straight into the round
         void Enter()
         {
-            Load("Main");
-            Run("tick 50");
-            Run("call MainControl MainControl.loadScene A3");
-            Run("tick 10");
+            EnterHub("A3", 10);
         }
 
         static bool Loaded(string scene) { return SceneManager.GetSceneByName(scene) != null; }
@@ -147,11 +144,7 @@ namespace Game.Tests
         [Fact]
         public void QuitGameLeavesToTheHubMenu()
         {
-            MainControl.passdata = null;
-            Load("Main");
-            Run("tick 50");
-            Run("call MainControl MainControl.loadScene IN11");
-            Run("tick 5");
+            EnterHub("IN11");
             Run("click Canvas/GuiCamera/Panel/MainPanel(Clone)/BtnAlientGame");
             Run("tick 5");
             Assert.True(Loaded("AlientGame"));

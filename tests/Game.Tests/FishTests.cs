@@ -9,17 +9,12 @@ namespace Game.Tests
 {
     public class FishTests : Play
     {
-        const string Panels = "Canvas/GuiCamera/Panel/";
         const string Hud = Panels + "FishGamePanel(Clone)/";
-        const string Pop = Panels + "CompletePopPanel(Clone)/";
 
         // the lobby's fish card opens the rounds; a round enters the game
         void Enter(int round)
         {
-            Load("Main");
-            Run("tick 10");
-            Run("call MainControl MainControl.loadScene A1");
-            Run("tick 5");
+            EnterHub("A1");
             Run("click " + Panels + "ChoseRoundPanel(Clone)/Rounds/Round" + round);
             Run("tick 3");
         }

@@ -9,18 +9,12 @@ namespace Game.Tests
 {
     public class HubTests : Play
     {
-        const string Panels = "Canvas/GuiCamera/Panel/";
         const string Round = Panels + "ChoseRoundPanel(Clone)/Rounds/Round";
 
         // the lobby loads the hub on top of itself, as its cards A1..A4 do
         void Enter(string card)
         {
-            // a fresh start: no card chosen yet in this process
-            MainControl.passdata = null;
-            Load("Main");
-            Run("tick 10");
-            Run("call MainControl MainControl.loadScene " + card);
-            Run("tick 5");
+            EnterHub(card);
         }
 
         string[] Effects() { return Engine.Components(Obj("GameManager")).OfType<AudioSource>().Skip(1).Select(s => s.clip.name).ToArray(); }

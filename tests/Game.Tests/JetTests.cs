@@ -8,23 +8,17 @@ namespace Game.Tests
 {
     public class JetTests : Play
     {
-        const string Panels = "Canvas/GuiCamera/Panel/";
         const string Hud = Panels + "JetGamePanel(Clone)/";
-        const string Pop = Panels + "CompletePopPanel(Clone)/";
 
         // the lobby's jet card (A2) opens the hub at the jet game's level choice
         void Enter(int round = 1)
         {
-            Load("Main");
-            Run("tick 10");
-            Run("call MainControl MainControl.loadScene A2");
-            Run("tick 5");
+            EnterHub("A2");
             Assert.StartsWith("clicked", Run("click " + Panels + "ChoseRoundPanel(Clone)/Rounds/Round" + round));
             Run("tick 5");
         }
 
         JetGame Game { get { return Get<JetGame>("BelmeDor.JetGame"); } }
-        string Text(string path) { return Get<Text>(path).text; }
         Transform Jet(int i) { return Obj("Pool/Jets").transform.GetChild(i); }
         int LiveJets() { return Obj("Pool/Jets").transform.Cast<Transform>().Count(t => t.gameObject.activeSelf); }
 

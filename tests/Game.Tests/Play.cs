@@ -23,6 +23,20 @@ namespace Game.Tests
         protected string Run(string line) { return Shell.Run(line); }
         protected GameObject Obj(string path) { return Shell.Resolve(path); }
         protected T Get<T>(string path) where T : Component { return Obj(path).GetComponent<T>(); }
+        protected string Text(string path) { return Get<UnityEngine.UI.Text>(path).text; }
+
+        protected const string Panels = "Canvas/GuiCamera/Panel/";
+        protected const string Pop = Panels + "CompletePopPanel(Clone)/";
+
+        /// <summary>The lobby loads the AR hub on top of itself, as its cards A1..A4 do (passdata from no earlier card).</summary>
+        protected void EnterHub(string card, int frames = 5)
+        {
+            MainControl.passdata = null;
+            Load("Main");
+            Run("tick 10");
+            Run("call MainControl MainControl.loadScene " + card);
+            Run("tick " + frames);
+        }
 
         public void Dispose()
         {

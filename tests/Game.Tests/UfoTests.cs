@@ -8,22 +8,16 @@ namespace Game.Tests
 {
     public class UfoTests : Play
     {
-        const string Panels = "Canvas/GuiCamera/Panel/";
         const string Hud = Panels + "UFOGamePanel(Clone)/";
-        const string Pop = Panels + "CompletePopPanel(Clone)/";
 
         // the lobby's UFO card (A4) opens the hub at the UFO game's level choice
         void Enter()
         {
-            Load("Main");
-            Run("tick 10");
-            Run("call MainControl MainControl.loadScene A4");
-            Run("tick 5");
+            EnterHub("A4");
             Assert.StartsWith("clicked", Run("click " + Panels + "ChoseRoundPanel(Clone)/Rounds/Round1"));
             Run("tick 5");
         }
 
-        string Text(string path) { return Get<Text>(path).text; }
         Transform Pool { get { return Obj("UFOPool").transform; } }
         int Energy() { return Enumerable.Range(1, 7).Count(i => Obj(Hud + "Energy/Energy" + i).activeSelf); }
 
