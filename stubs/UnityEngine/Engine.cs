@@ -27,7 +27,6 @@ namespace UnityEngine
         static int deferDepth;
         static readonly List<GameObject> deferred = new List<GameObject>();
         public static Action<string> Log = Console.WriteLine;
-        public static string ProjectRoot;
 
         internal static Scene SceneForNewObjects { get { return buildingScene ?? SceneManager.active; } }
 
@@ -50,7 +49,7 @@ namespace UnityEngine
 
         // ---- frames
         public static void Tick(int frames = 1) { for (int i = 0; i < frames; i++) Frame(); }
-        public static void Wait(float seconds) { int n = (int)Math.Ceiling(seconds / Math.Max(Time.deltaTime, 1e-6f) - 1e-4); Tick(Math.Max(n, 1)); }
+        public static void Wait(float seconds) { Tick(Math.Max((int)Math.Ceiling(seconds / Time.Step - 1e-4), 1)); }
 
         static void Frame()
         {
@@ -80,7 +79,7 @@ namespace UnityEngine
             var m = FindMethod(b.GetType(), "Start");
             if (m == null) return;
             var r = Call(b, m);
-            if (r is IEnumerator e) StartCoroutine(b, e, "Start");
+            if (r is IEnumerator e) StartCoroutine(b, e);
         }
 
         internal static void AtEndOfFrame(Action a) { endOfFrame.Add(a); }
@@ -172,7 +171,7 @@ namespace UnityEngine
                     foreach (var c in g.components.ToList())
                     {
                         if (c.destroyed || !awake.Contains(c)) continue;
-                        if (c is MonoBehaviour mb) { if (mb.enabled) Message(c, "OnDisable"); StopCoroutines(mb, null); }
+                        if (c is MonoBehaviour mb) { if (mb.enabled) Message(c, "OnDisable"); StopCoroutines(mb); }
                         else c.OnEngineDisable();
                     }
                     Physics.Forget(g);
@@ -226,7 +225,7 @@ namespace UnityEngine
             if (c is MonoBehaviour mb)
             {
                 if (active && mb.enabled && awake.Contains(c)) Message(c, "OnDisable");
-                StopCoroutines(mb, null);
+                StopCoroutines(mb);
                 invokes.RemoveAll(i => i.owner == mb);
                 if (awake.Contains(c)) Message(c, "OnDestroy");
             }
@@ -257,7 +256,6 @@ namespace UnityEngine
                 if (parent != null) root.transform.SetParent(parent, false);
                 if (position.HasValue) root.transform.position = position.Value;
                 if (rotation.HasValue) root.transform.rotation = rotation.Value;
-                if (parent != null && !position.HasValue) { }
             }
             finally { deferDepth--; }
             if (deferDepth == 0) { deferred.Remove(root); foreach (var t in root.transform.SelfAndDescendants()) deferred.Remove(t.gameObject); WakeTree(root); }
@@ -369,7 +367,7 @@ namespace UnityEngine
             var m = FindMethod(c.GetType(), name);
             if (m == null) return;
             var r = Call(c, m, m.GetParameters().Length == 0 ? null : args);
-            if (r is IEnumerator e && c is MonoBehaviour mb && name != "Start") StartCoroutine(mb, e, name);
+            if (r is IEnumerator e && c is MonoBehaviour mb && name != "Start") StartCoroutine(mb, e);
         }
 
         internal static object Call(object target, MethodInfo m, object[] args = null)
@@ -385,18 +383,18 @@ namespace UnityEngine
         }
 
         // ---- coroutines
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            var co = new Coroutine { owner = owner, routine = routine, methodName = methodName };
+            var co = new Coroutine { owner = owner, routine = routine };
             if (!owner.gameObject.activeInHierarchy) { Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!"); co.done = true; return co; }
             coroutines.Add(co);
             Advance(co);
             return co;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner, string methodName)
+        internal static void StopCoroutines(MonoBehaviour owner)
         {
-            foreach (var co in coroutines.Where(c => c.owner == owner && (methodName == null || c.methodName == methodName)).ToList()) { co.done = true; coroutines.Remove(co); }
+            foreach (var co in coroutines.Where(c => c.owner == owner).ToList()) { co.done = true; coroutines.Remove(co); }
         }
 
         static void Advance(Coroutine co)
@@ -409,7 +407,7 @@ namespace UnityEngine
             co.wait = y;
             co.waitStart = Time.time;
             co.frame = Time.frameCount;
-            if (y is IEnumerator nested) co.wait = StartCoroutine(co.owner, nested, null);
+            if (y is IEnumerator nested) co.wait = StartCoroutine(co.owner, nested);
         }
 
         static bool Ready(Coroutine co, bool fixedPhase)
@@ -462,7 +460,6 @@ namespace UnityEngine
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
-        internal string methodName;
         internal object wait;
         internal float waitStart;
         internal int frame;

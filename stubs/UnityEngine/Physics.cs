@@ -46,26 +46,20 @@ namespace UnityEngine
     {
         public float radius = 0.5f, height = 2f;
         internal override Vector3 HalfSize { get { return new Vector3(radius, Math.Max(height / 2, radius), radius); } }
-        public bool isGrounded { get; private set; }
         // Moves axis by axis; a step into a solid (non-trigger) collider is taken back.
         public void Move(Vector3 motion)
         {
-            isGrounded = false;
             for (int axis = 0; axis < 3; axis++)
             {
                 var step = axis == 0 ? new Vector3(motion.x, 0, 0) : axis == 1 ? new Vector3(0, motion.y, 0) : new Vector3(0, 0, motion.z);
                 if (step == Vector3.zero) continue;
                 transform.position += step;
                 if (Physics.Colliders().Any(c => c != this && !c.isTrigger && !(c is CharacterController) && c.transform.root != transform.root && c.bounds.Intersects(bounds)))
-                {
                     transform.position -= step;
-                    if (axis == 1 && motion.y < 0) isGrounded = true;
-                }
             }
         }
     }
 
-    public enum ForceMode { Force, Impulse }
     public class Rigidbody : Component
     {
         public Vector3 velocity = Vector3.zero;

@@ -25,7 +25,6 @@ namespace UnityEngine.SceneManagement
 
         /// <summary>The host registers scene builders in build order.</summary>
         public static void Register(string name, Action build) { registry.RemoveAll(r => r.name == name); registry.Add((name, build)); }
-        public static IEnumerable<string> RegisteredScenes { get { return registry.Select(r => r.name); } }
         internal static void ResetScenes() { loaded.Clear(); active = null; }
         public static IReadOnlyList<Scene> LoadedScenes { get { return loaded; } }
 

@@ -24,7 +24,7 @@ namespace UnityEngine
         internal static void Reset() { timeScale = 1; time = 0; realtimeSinceStartup = 0; frameCount = 0; levelLoadTime = 0; }
     }
 
-    public enum KeyCode { None, Space, Escape, R, X, Z, Mouse0, Mouse1, Mouse2, A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, S, T, U, V, W, Y, Return, UpArrow, DownArrow, LeftArrow, RightArrow }
+    public enum KeyCode { Space, Escape, R, X, Z, Mouse0, Mouse1, Mouse2 }
     public enum DeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, FaceUp, FaceDown }
 
     /// <summary>Keys and axes are set by the host for the next frame.</summary>

@@ -65,13 +65,13 @@ namespace UnityEngine
         public Vector3 right { get { return rotation * Vector3.right; } }
         public Vector3 up { get { return rotation * Vector3.up; } }
 
-        public Vector3 TransformPoint(Vector3 p)
+        internal Vector3 TransformPoint(Vector3 p)
         {
             var s = new Vector3(p.x * localScale.x, p.y * localScale.y, p.z * localScale.z);
             var local = localPosition + localRotation * s;
             return m_Parent == null ? local : m_Parent.TransformPoint(local);
         }
-        public Vector3 InverseTransformPoint(Vector3 p)
+        internal Vector3 InverseTransformPoint(Vector3 p)
         {
             var local = m_Parent == null ? p : m_Parent.InverseTransformPoint(p);
             var v = Quaternion.Inverse(localRotation) * (local - localPosition);
