@@ -51,7 +51,7 @@ namespace Host
             }
             catch (Exception ex) when (!(ex is OutOfMemoryException))
             {
-                return "error: " + ex;
+                return "error: " + ex.Message;
             }
         }
 
