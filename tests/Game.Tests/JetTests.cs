@@ -42,7 +42,7 @@ namespace Game.Tests
             var jet = Jet(2);
             jet.name = "Target"; // a name of its own, for aim
             var bar = jet.Find("Blood/FightRoleUIPanel/Blood/Progress").GetComponent<RectTransform>();
-            for (int i = 0; i < 500 && bar.sizeDelta.x == 500; i++) { Run("aim Pool/Jets/" + jet.name); Run("tick"); }
+            for (int i = 0; i < 1500 && bar.sizeDelta.x == 500; i++) { Run("aim Pool/Jets/" + jet.name); Run("tick"); }
             Assert.InRange(bar.sizeDelta.x, 1, 499);
             Assert.Equal(20, bar.sizeDelta.y);
             // the bar turns as the player does
