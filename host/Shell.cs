@@ -151,13 +151,13 @@ namespace Host
                 case AudioSource a: return "clip " + (a.clip != null ? a.clip.name : "none") + (a.isPlaying ? " playing" : " stopped") + (a.loop ? " loop" : "") + " volume " + F(a.volume) + (a.oneShots.Count > 0 ? " one-shots: " + string.Join(",", a.oneShots) : "");
                 case Animator an: return "triggers: " + string.Join(",", an.triggers);
                 case Camera cam: return "cullingMask " + cam.cullingMask + (cam.enabled ? "" : " (disabled)");
+                case Light l: return "intensity " + F(l.intensity);
+                case GUIText gt: return "\"" + gt.text + "\"";
                 case Behaviour bh when bh.GetType().Assembly == typeof(Engine).Assembly: return bh.enabled ? "enabled" : "disabled";
                 case CanvasGroup g: return "alpha " + F(g.alpha);
                 case ParticleSystem p: return (p.isPlaying ? "playing" : "stopped") + ", startSize " + F(p.startSize);
                 case Rigidbody rb: return "velocity " + rb.velocity + (rb.useGravity ? " gravity" : "");
                 case Collider col: return (col.enabled ? "" : "disabled ") + (col.isTrigger ? "trigger " : "") + "bounds " + col.bounds.min + ".." + col.bounds.max;
-                case Light l: return "intensity " + F(l.intensity);
-                case GUIText gt: return "\"" + gt.text + "\"";
                 case TextMesh tm: return "\"" + tm.text + "\"";
                 case MeshFilter mf: return "colors " + string.Join(" ", mf.mesh.colors.Take(4).Select(c => Value(c))) + (mf.mesh.colors.Length > 4 ? " ..." : "");
                 case Renderer ren: return (ren.enabled ? "shown" : "hidden") + " " + string.Join(" ", ren.material.properties.Select(p => p.Key + "=" + Value(p.Value)));
