@@ -90,7 +90,7 @@ namespace Host
         {
             var b = Resolve(path).GetComponent<Button>();
             if (b == null) return "no Button at " + path;
-            return b.Click() ? "clicked " + path : path + " is not clickable (inactive or not interactable)";
+            return InNextUpdate(() => b.Click()) ? "clicked " + path : path + " is not clickable (inactive or not interactable)";
         }
 
         static string Call(string rest)
@@ -104,8 +104,18 @@ namespace Host
             var m = comp.GetType().GetMethods().FirstOrDefault(x => x.Name == method && x.GetParameters().Length == parts.Length - 2);
             if (m == null) return "no public method " + method + " taking " + (parts.Length - 2) + " arguments";
             var args = m.GetParameters().Select((p, i) => Convert.ChangeType(parts[i + 2], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
-            var result = m.Invoke(comp, args);
+            var result = InNextUpdate(() => m.Invoke(comp, args));
             return "called " + parts[1] + (m.ReturnType != typeof(void) ? " -> " + Value(result) : "");
+        }
+
+        /// <summary>Runs the next frame with f in its Update step, as the event system handles a click; an exception f throws comes back here.</summary>
+        static T InNextUpdate<T>(Func<T> f)
+        {
+            T result = default(T); Exception error = null;
+            Engine.InNextUpdate(() => { try { result = f(); } catch (Exception ex) { error = ex; } });
+            Engine.Tick();
+            if (error != null) throw error;
+            return result;
         }
 
         public static string Tree()

@@ -590,7 +590,7 @@ public class MainControl : MonoBehaviour {
 		highscoremanager.sharedInstance.hide ();
 		gameOverUI.SetActive(false);
 
-		AsyncOperation unloading = SceneManager.UnloadSceneAsync(activeSceneName);
+		AsyncOperation unloading = unloadGameScenes();
 		// Wait until we are done unloading the scene
 		while (unloading.isDone == false) {
 			yield return null;
@@ -614,7 +614,7 @@ public class MainControl : MonoBehaviour {
 		highscoremanager.sharedInstance.hide ();
 		gameOverUI.SetActive(false);
 
-		AsyncOperation unloading = SceneManager.UnloadSceneAsync(activeSceneName);
+		AsyncOperation unloading = unloadGameScenes();
 		// Wait until we are done unloading the scene
 		while (unloading.isDone == false) {
 			yield return null;
@@ -630,6 +630,14 @@ public class MainControl : MonoBehaviour {
 		SceneManager.SetActiveScene(SceneManager.GetSceneByName(activeSceneName));
 
 		loadingUI.SetActive(false);
+	}
+
+	// The game's scene goes last: the scenes it loaded on top of the lobby (the AR hub's rounds) go first.
+	AsyncOperation unloadGameScenes() {
+		for (int i = SceneManager.sceneCount - 1; i > 0; i--) {
+			if (SceneManager.GetSceneAt(i).name != activeSceneName) SceneManager.UnloadSceneAsync(SceneManager.GetSceneAt(i).name);
+		}
+		return SceneManager.UnloadSceneAsync(activeSceneName);
 	}
 
 	// 跳到某個場景

@@ -32,11 +32,15 @@ namespace Host
             Wall(38);
         }
 
-        // the player's view at the origin (the main camera, which the phone turns), with the gun's muzzle in front of it
+        // the player (tagged Player, which enemy bullets hit) at the origin, with the gun's muzzle in front of it, on the
+        // phone's view (the main camera, which the phone turns)
         static GameObject Player()
         {
-            var p = Obj("Player");
-            p.tag = "MainCamera";
+            var view = Obj("View");
+            view.tag = "MainCamera";
+            view.AddComponent<Camera>();
+            var p = Obj("Player", view);
+            p.tag = Tags.Player.ToString();
             p.AddComponent<Camera>();
             p.AddComponent<AudioSource>();
             p.AddComponent<BelmeDor.Player>();

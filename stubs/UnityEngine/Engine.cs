@@ -21,6 +21,7 @@ namespace UnityEngine
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<(MonoBehaviour owner, string method, float at)> invokes = new List<(MonoBehaviour, string, float)>();
         static readonly List<Action> endOfFrame = new List<Action>();
+        static readonly List<Action> inUpdate = new List<Action>();
         internal static Scene DontDestroyScene;
         internal static Scene buildingScene;
         internal static bool CreatingAsset;
@@ -39,7 +40,7 @@ namespace UnityEngine
             // what the last run made is gone (fake null) for statics that still hold it
             foreach (var go in objects) { go.destroyed = true; foreach (var c in go.components) c.destroyed = true; }
             objects.Clear(); awake.Clear(); started.Clear(); destroyQueue.Clear(); coroutines.Clear();
-            invokes.Clear(); endOfFrame.Clear(); deferred.Clear(); deferDepth = 0; CreatingAsset = false; buildingScene = null;
+            invokes.Clear(); endOfFrame.Clear(); inUpdate.Clear(); deferred.Clear(); deferDepth = 0; CreatingAsset = false; buildingScene = null;
             SceneManager.ResetScenes();
             DontDestroyScene = new Scene("DontDestroyOnLoad", -1);
             Time.Reset(); Input.Reset(); PlayerPrefs.Reset(); Resources.Reset(); Physics.Reset();
@@ -60,6 +61,8 @@ namespace UnityEngine
             foreach (var b in Live<MonoBehaviour>()) if (b.isActiveAndEnabled && started.Contains(b)) Message(b, "FixedUpdate");
             Physics.Step();
             RunCoroutines(true);
+            // what the event system hands on (a click, a wired call) runs in the Update step, after the frame's Starts
+            foreach (var a in inUpdate.ToList()) { inUpdate.Remove(a); a(); }
             foreach (var b in Live<MonoBehaviour>()) if (b.isActiveAndEnabled && started.Contains(b)) Message(b, "Update");
             AI.NavMeshAgent.StepAll();
             RunCoroutines(false);
@@ -83,6 +86,8 @@ namespace UnityEngine
         }
 
         internal static void AtEndOfFrame(Action a) { endOfFrame.Add(a); }
+        /// <summary>Runs a in the next frame's Update step, as the event system runs a click (for the host and tests).</summary>
+        public static void InNextUpdate(Action a) { inUpdate.Add(a); }
 
         // ---- objects
         internal static IEnumerable<GameObject> LiveObjects() { return objects.Where(o => !o.destroyed).ToList(); }
@@ -453,6 +458,8 @@ namespace UnityEngine
         public static void SendToAll(string message, params object[] args)
         {
             foreach (var b in Live<MonoBehaviour>()) if (b.isActiveAndEnabled) Message(b, message, args);
+            // as the player does when the application quits, the player prefs are written
+            if (message == "OnApplicationQuit") PlayerPrefs.Save();
         }
     }
 

@@ -192,6 +192,7 @@ namespace UnityEngine
         public static int CeilToInt(float f) { return (int)MathF.Ceiling(f); }
         public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
         public static int Clamp(int value, int min, int max) { return value < min ? min : value > max ? max : value; }
+        public static int Max(int a, int b) { return Math.Max(a, b); }
         public static float Clamp01(float value) { return Clamp(value, 0f, 1f); }
         // t is clamped to 0..1.
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }

@@ -32,6 +32,7 @@ namespace UnityEngine.SceneManagement
         public static Scene GetActiveScene() { return active; }
         public static bool SetActiveScene(Scene scene) { if (scene == null || !scene.isLoaded) return false; active = scene; return true; }
         public static Scene GetSceneByName(string name) { return loaded.FirstOrDefault(s => s.name == name); }
+        public static int sceneCount { get { return loaded.Count; } }
         public static Scene GetSceneAt(int index) { return loaded[index]; }
 
         public static void LoadScene(int buildIndex) { LoadScene(registry[buildIndex].name); }

@@ -157,13 +157,14 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void EscapeTogglesThePause()
+        public void PauseGameTogglesThePause()
         {
+            // (Escape also calls it, but Escape leaves the hub and the round with it)
             Enter();
             var paused = typeof(GameUI).GetField("showmainmenu", BindingFlags.Instance | BindingFlags.NonPublic);
-            Run("key Escape");
+            Run("call GameUI GameUI.PauseGame");
             Assert.True((bool)paused.GetValue(Get<GameUI>("GameUI")));
-            Run("key Escape");
+            Run("call GameUI GameUI.PauseGame");
             Assert.False((bool)paused.GetValue(Get<GameUI>("GameUI")));
         }
 

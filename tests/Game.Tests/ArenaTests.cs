@@ -40,8 +40,8 @@ namespace Game.Tests
             Assert.InRange(first, 100, 101);
             var spawns = Get<ArenaControl>("ArenaControl").spawns.Select(s => s.position).ToList();
             Assert.Contains(spawns, p => Vector3.Distance(p, Robots()[0].transform.position) < 0.1f);
-            // the timer starts again from 0, so every period is as long as the first
-            Assert.Equal(first, FramesToNextRobot());
+            // the timer starts again from 0, so every period is as long as the first (which began in the click's frame)
+            Assert.Equal(first + 1, FramesToNextRobot());
             Obj("ArenaControl").SetActive(false);
             Run("wait 5");
             Assert.Equal(2, Robots().Length);
@@ -84,9 +84,13 @@ namespace Game.Tests
             Assert.Equal(hp, Health.currentHp);
             Assert.Equal(0, ArenaControl.score);
             Run("click ArenaUI/Menu/BtnAgain");
-            Run("tick 3");
+            Run("tick 2");
             Assert.True(Obj("ArenaUI/BtnStart").activeSelf);
             Assert.Empty(Robots());
+            // a click is handled after the Start of the reloaded arena, so the round it begins goes on
+            Run("click ArenaUI/BtnStart");
+            Run("wait 2.1");
+            Assert.Single(Robots());
         }
 
         [Fact]

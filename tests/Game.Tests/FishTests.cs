@@ -115,6 +115,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AWinKeepsTheHighestLevelOpenAfterAQuit()
+        {
+            PlayerPrefs.SetInt("FishCapture", 3);
+            Enter(1);
+            EndRound(800);
+            // the player prefs are written when the application quits and read at the next start
+            Engine.SendToAll("OnApplicationQuit");
+            Host.Setup.Start(Data);
+            EnterHub("A1");
+            Assert.True(Get<Button>(Panels + "ChoseRoundPanel(Clone)/Rounds/Round3").interactable);
+        }
+
+        [Fact]
         public void TwoStarsAtTheLastLevelUnlockNothing()
         {
             PlayerPrefs.SetInt("FishCapture", 8);

@@ -37,6 +37,29 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void LeavingOrRestartingTheHubDuringARoundTakesTheRoundWithIt()
+        {
+            foreach (var (card, key) in new[] { ("A1", "Escape"), ("A2", "R"), ("A3", "R"), ("A4", "Escape"), ("A3", "Escape"), ("A1", "R") })
+            {
+                EnterHub(card, 10);
+                if (card != "A3") Run("click " + Round + "1");
+                Run("tick 5");
+                Run("key " + key);
+                Run("tick 5");
+                // R reloads the hub, which with passdata A3 goes straight into a new alien round
+                bool again = key == "R" && card == "A3";
+                Assert.Equal(new[] { "Main", "IN11", "AlientGame" }.Take(key == "Escape" ? 1 : again ? 3 : 2), SceneManager.LoadedScenes.Select(s => s.name));
+                Assert.Equal(again ? 1 : 0, Object.FindObjectsOfType<AlientGameJs>().Length);
+                Assert.Equal(again, GameObject.Find("Player") != null);
+            }
+            // entered again, one game plays: a shot takes one bullet
+            Run("click " + Round + "1");
+            Run("tick 5");
+            Run("key Space");
+            Assert.Equal("999", Text(Panels + "FishGamePanel(Clone)/TxtBulletNum"));
+        }
+
+        [Fact]
         public void AGameButtonOpensItsRoundsUpToTheSavedMaximum()
         {
             Enter("IN11");

@@ -46,8 +46,8 @@ namespace Game.Tests
             Assert.InRange(bar.sizeDelta.x, 1, 499);
             Assert.Equal(20, bar.sizeDelta.y);
             // the bar turns as the player does
-            Assert.True((Obj("Player").transform.forward - bar.parent.parent.forward).magnitude < 0.001f);
-            Assert.Contains("JetBullet0", Get<AudioSource>("Player").oneShots);
+            Assert.True((Obj("View/Player").transform.forward - bar.parent.parent.forward).magnitude < 0.001f);
+            Assert.Contains("JetBullet0", Get<AudioSource>("View/Player").oneShots);
 
             int score = int.Parse(Text(Hud + "TxtScore"));
             ShootDown(jet);
@@ -62,11 +62,19 @@ namespace Game.Tests
         public void JetsComeInAttackAndTheirBulletsCostHp()
         {
             Enter();
-            var player = Get<BelmeDor.Player>("Player");
-            for (int i = 0; i < 3000 && player.m_CurHp == 200; i++) Run("tick");
+            var player = Get<BelmeDor.Player>("View/Player");
+            var near = new System.Collections.Generic.Dictionary<Transform, Vector3>();
+            for (int i = 0; i < 3000 && player.m_CurHp == 200; i++)
+            {
+                var pool = GameObject.Find("Pool/EnemyBulletPool0");
+                if (pool != null) near = pool.transform.Cast<Transform>().Where(b => b.gameObject.activeSelf && b.position.magnitude < 1.5f).ToDictionary(b => b, b => b.position);
+                Run("tick");
+            }
             Assert.InRange(player.m_CurHp, 198, 199);
+            // the bullet that hit ends at the player (enemy bullets hit what is tagged Player): put away, or fired again from a jet
+            Assert.Contains(near, b => !b.Key.gameObject.activeSelf || (b.Key.position - b.Value).magnitude > 1);
             Assert.Equal(player.m_CurHp / 200f, Get<Image>(Hud + "HpSlider").fillAmount, 3);
-            Assert.NotNull(Obj("Player").GetComponent<iTweenShakePosition>());
+            Assert.NotNull(Obj("View/Player").GetComponent<iTweenShakePosition>());
             Assert.Contains(Obj("Pool/Jets").GetComponentsInChildren<AudioSource>(), a => a.oneShots.Contains("EnemyBullet0"));
             // more came in the gaps (5 s at level 1)
             Assert.True(LiveJets() > 2);
@@ -105,7 +113,7 @@ namespace Game.Tests
         public void AtHpZeroOneStarNoNextAndRestartPlaysTheLevelAgain()
         {
             Enter();
-            Get<BelmeDor.Player>("Player").m_CurHp = 0;
+            Get<BelmeDor.Player>("View/Player").m_CurHp = 0;
             Run("tick");
             Assert.Equal(new[] { true, false, false }, new[] { 1, 2, 3 }.Select(i => Obj(Pop + "Stars/Star" + i).activeSelf));
             Assert.False(Obj(Pop + "BtnNext").activeSelf);
@@ -114,7 +122,7 @@ namespace Game.Tests
             Run("tick 5");
             Assert.Equal(("180", "0"), (Text(Hud + "TxtTimer"), Text(Hud + "TxtScore")));
             Assert.Equal(2, LiveJets());
-            Assert.Equal(200, Get<BelmeDor.Player>("Player").m_CurHp);
+            Assert.Equal(200, Get<BelmeDor.Player>("View/Player").m_CurHp);
         }
 
         [Fact]
@@ -128,7 +136,7 @@ namespace Game.Tests
             // the jet ahead is straight up on the map, and the arrow turns with the player
             var icon = group.GetChild(0).GetComponent<RectTransform>().anchoredPosition;
             Assert.True(icon.y > 0 && Mathf.Abs(icon.x) < 1, icon.ToString());
-            Assert.Equal(Obj("Player").transform.eulerAngles.y, Obj(Hud + "MiniMap/MapArrow").transform.eulerAngles.z, 1);
+            Assert.Equal(Obj("View/Player").transform.eulerAngles.y, Obj(Hud + "MiniMap/MapArrow").transform.eulerAngles.z, 1);
             ShootDown(Jet(0));
             Run("tick");
             Assert.Equal(LiveJets(), group.childCount);

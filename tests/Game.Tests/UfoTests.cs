@@ -39,7 +39,7 @@ namespace Game.Tests
         {
             Enter();
             Assert.Equal(("0", "20/20", "0"), (Text(Hud + "TxtRound"), Text(Hud + "TxtBullet"), Text(Hud + "TxtScore")));
-            Assert.NotNull(Obj("Player/StratGameObj/Rotate").transform.Find("UFO(Clone)"));
+            Assert.NotNull(Obj("View/Player/StratGameObj/Rotate").transform.Find("UFO(Clone)"));
         }
 
         [Fact]
@@ -49,7 +49,7 @@ namespace Game.Tests
             Run("key Space");
             Assert.Equal("20/20", Text(Hud + "TxtBullet"));
             Run("wait 1.1");
-            Assert.Null(Obj("Player/StratGameObj/Rotate").transform.Find("UFO(Clone)"));
+            Assert.Null(Obj("View/Player/StratGameObj/Rotate").transform.Find("UFO(Clone)"));
             Assert.Equal("3", Text(Hud + "CountDown"));
             // shots while it prepares cost nothing
             Run("key Space");
@@ -123,7 +123,7 @@ namespace Game.Tests
             Run("click " + Pop + "BtnRestart");
             Run("tick 5");
             Assert.Equal(("0", "20/20"), (Text(Hud + "TxtRound"), Text(Hud + "TxtBullet")));
-            Assert.NotNull(Obj("Player/StratGameObj/Rotate").transform.Find("UFO(Clone)"));
+            Assert.NotNull(Obj("View/Player/StratGameObj/Rotate").transform.Find("UFO(Clone)"));
         }
 
         [Fact]
@@ -135,6 +135,7 @@ namespace Game.Tests
             Assert.True(Obj(Panels + "MainPanel(Clone)").activeInHierarchy);
             Assert.False(Obj("Pool/PanelPool/UFOGamePanel(Clone)").activeSelf);
             Assert.Null(GameObject.Find("Player"));
+            Assert.Empty(Recorder.exceptions);
         }
     }
 }

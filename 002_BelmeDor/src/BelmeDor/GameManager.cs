@@ -317,14 +317,11 @@ namespace BelmeDor
         {
             m_Loding.SetActive(true);
             UFOGamePanel panel = UIManager.Instance.ShowPanel<UFOGamePanel>(PanelName.UFOGamePanel);
-            // Only the UFO quit button also unloads its scene, closes its panel and returns to the
-            // menu here. The other games' buttons only call QuitGame.
+            // As the other games' buttons, it only calls QuitGame, which closes the panel, returns to
+            // the menu and unloads the scene.
             panel.BtnQuit.onClick.AddListener(() =>
             {
                 UFOGame.Instance.QuitGame();
-                SceneManager.UnloadSceneAsync("UFOGame");
-                UIManager.Instance.Close<UFOGamePanel>(PanelName.UFOGamePanel);
-                EnterMenu();
             });
             AsyncOperation operation = SceneManager.LoadSceneAsync("UFOGame", LoadSceneMode.Additive);
             StartCoroutine(LoadSceneCallBack(operation, GameName.UFOShoot, level));
@@ -425,13 +422,12 @@ namespace BelmeDor
         }
 
         /// <summary>
-        /// Overwrites the stored value with no comparison, so a lower round can lock levels that
-        /// were already open.
+        /// Keeps the highest round reached, so winning an earlier level locks none that were open.
         /// </summary>
         public void SetGameMaxRound(GameName name, int round)
         {
             string key = name.ToString();
-            PlayerPrefs.SetInt(key, round);
+            PlayerPrefs.SetInt(key, Mathf.Max(round, GetGameMaxRound(name)));
         }
     }
 }
