@@ -60,6 +60,8 @@ public class GameControl : MonoBehaviour {
 					//解锁鼠标
 					Cursor.lockState = CursorLockMode.None;
 					Cursor.visible = true;
+					// the player stops, as at game over, so the cursor stays free and the gun stops
+					PlayerControl.instance.enabled = false;
 					GameWinPlane.SetActive(true);
 
                     kernel.AudioManager.PlayAudioEffectB("胜利");

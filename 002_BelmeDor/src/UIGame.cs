@@ -78,6 +78,6 @@ public class UIGame : MonoBehaviour {
     {
         // timeScale persists across scene loads, so normal speed is restored before leaving.
         Time.timeScale = 1;
-        SceneManager.LoadScene(1);
+        MainControl.sharedInstance.switchScene("BoxMenu");
     }
 }

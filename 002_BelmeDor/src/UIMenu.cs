@@ -11,9 +11,9 @@ public class UIMenu : MonoBehaviour {
     //选择难度
     public void SelectMode(int n)
     {
-        // n must match a GAMEMODE value. The mode is stored before build scene 2 loads.
+        // n must match a GAMEMODE value. The mode is stored before the round's scene loads on top of the lobby.
         GameMgr.gameMode = (GAMEMODE)n;
-       SceneManager.LoadScene(2);
+       MainControl.sharedInstance.switchScene("BoxGame");
     }
 
     public void ExitApp()

@@ -30,6 +30,7 @@ namespace Host
             var mgr = Obj("GameMgr").AddComponent<GameMgr>();
             var canvas = Ui("Canvas", null);
             canvas.AddComponent<Canvas>();
+            canvas.AddComponent<GameAdapter>();
             var show = Ui("GameShowPanel", canvas);
             var damage = Img("GetDamagePanel", canvas).gameObject;
             damage.AddComponent<Animation>();

@@ -97,15 +97,22 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void BackToMenuRestoresTimeScaleAndLoadsTheMenu()
+        public void BackToMenuRestoresTimeScaleAndBothScenesSwitchOnTopOfTheLobby()
         {
             Round("Easy");
             Time.timeScale = 0;
             Run("call Canvas UIGame.BackToMenu");
-            Run("tick");
+            Run("tick 3");
             Assert.Equal(1, Time.timeScale);
-            Assert.Equal("BoxMenu", SceneManager.GetActiveScene().name);
+            Assert.Equal(new[] { "Main", "BoxMenu" }, SceneManager.LoadedScenes.Select(s => s.name));
             Assert.False(GameMgr.started);
+            Run("click Canvas/Hard");
+            Run("tick 3");
+            Assert.Equal(new[] { "Main", "BoxGame" }, SceneManager.LoadedScenes.Select(s => s.name));
+            Run("key Escape");
+            Run("tick 3");
+            Assert.Equal(new[] { "Main" }, SceneManager.LoadedScenes.Select(s => s.name));
+            Assert.True(Get<MainControl>("MainControl").CoverFlowUI.activeSelf);
         }
     }
 }

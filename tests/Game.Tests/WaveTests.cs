@@ -166,6 +166,11 @@ namespace Game.Tests
             Assert.Empty(Enemies());
             Assert.True(Obj("Canvas/GameWinPlane").activeSelf);
             Assert.Equal("胜利", Sound.AudioSource_AudioEffectB.clip.name);
+            // the player stops at the win: the cursor stays free for the panel and fire held shoots no more
+            int shots = Player._Animator.triggers.Count(t => t == "Fire");
+            Run("wait 1");
+            Assert.Equal(CursorLockMode.None, Cursor.lockState);
+            Assert.Equal(shots, Player._Animator.triggers.Count(t => t == "Fire"));
 
             Run("click Canvas/GameWinPlane/Again");
             Run("tick 5");
