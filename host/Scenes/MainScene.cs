@@ -29,7 +29,7 @@ namespace Host
             var bok = Img("bok", ui).gameObject;
             var bnok = Img("bnok", ui).gameObject;
             var loading = Ui("loadingUI", canvas);
-            Label("Text", loading, "Loading...");
+            Label("Text", loading).gameObject.Add<Lang>(l => { l.ChineseText = "加载中..."; l.EnglishText = "Loading..."; });
             var update = Ui("updateUI", canvas, false);
             Btn("BtnUpdate", update);
             var push = Ui("pushInfoUI", canvas, false);

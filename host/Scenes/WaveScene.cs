@@ -71,6 +71,7 @@ namespace Host
             });
             foreach (var panel in new[] { lose, win })
             {
+                Label("Title", panel).gameObject.Add<LocalizationText>(t => t.key = panel == win ? "Congratulation" : "Lose");
                 Btn("Again", panel, pc, "ClickToAgain");
                 Btn("Exit", panel, pc, "ClickToExit");
             }

@@ -162,7 +162,7 @@ namespace UnityEngine
         public void Play() { isPlaying = true; }
     }
 
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+    public enum TextAnchor { UpperLeft, UpperRight, MiddleCenter }
     public class GUIStyle
     {
         public int fontSize; public TextAnchor alignment;
@@ -215,7 +215,6 @@ namespace UnityEngine
             });
         }
         public string url { get; }
-        public bool isDone { get { return task.IsCompleted; } }
         // A yielded request resumes the coroutine on the next frame with its answer in: frames here
         // run faster than the network, so the frame waits for it.
         internal void Finish() { task.Wait(TimeSpan.FromSeconds(15)); }

@@ -72,7 +72,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point, normal;
-        public float distance;
         public Collider collider { get; internal set; }
         public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
         public Transform transform { get { return collider != null ? collider.transform : null; } }
@@ -142,7 +141,7 @@ namespace UnityEngine
                 if (Slab(ray, c.bounds, out float dist, out Vector3 normal) && dist > 0 && dist <= maxDistance && dist < best)
                 {
                     best = dist;
-                    hitInfo = new RaycastHit { collider = c, distance = dist, point = ray.origin + ray.direction * dist, normal = normal };
+                    hitInfo = new RaycastHit { collider = c, point = ray.origin + ray.direction * dist, normal = normal };
                 }
             }
             return hitInfo.collider != null;

@@ -25,7 +25,7 @@ namespace UnityEngine
     }
 
     public enum KeyCode { Space, Escape, R, X, Z, Mouse0, Mouse1, Mouse2 }
-    public enum DeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, FaceUp, FaceDown }
+    public enum DeviceOrientation { Unknown, LandscapeLeft, LandscapeRight }
 
     /// <summary>Keys and axes are set by the host for the next frame.</summary>
     public static class Input
@@ -67,8 +67,8 @@ namespace UnityEngine
         public static void LogError(object message) { Engine.Log("Error: " + (message?.ToString() ?? "Null")); }
     }
 
-    public enum RuntimePlatform { LinuxPlayer, WindowsPlayer, OSXPlayer, Android, IPhonePlayer }
-    public enum SystemLanguage { Chinese, ChineseSimplified, ChineseTraditional, English, Japanese, Korean, Russian, Spanish, Unknown }
+    public enum RuntimePlatform { LinuxPlayer, Android, IPhonePlayer }
+    public enum SystemLanguage { ChineseSimplified, English, Japanese, Korean, Russian, Spanish, Unknown }
 
     public static class Application
     {

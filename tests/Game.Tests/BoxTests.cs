@@ -8,9 +8,6 @@ namespace Game.Tests
 {
     public class BoxTests : Play
     {
-        // an earlier test's round leaves this static set (the reset sends no OnDisable)
-        public BoxTests() { GameMgr.started = false; }
-
         void Menu()
         {
             Load("Main");

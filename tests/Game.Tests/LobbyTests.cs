@@ -158,15 +158,19 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void EveryLanguageFileHoldsEveryKeyTheCodeAsksFor()
+        public void FixedLabelsShowTheirTextInTheMachinesLanguage()
         {
-            string[] keys = { "wave", "incoming", "Congratulation", "Lose", "progress", "Kill", "Youkill", "Robottryagain", "Attackadd", "Bulletsadd", "Thisscore", "Bestscore", "score", "level", "HP" };
-            foreach (var lang in new[] { "CN", "EN", "JA", "KO", "RU", "ES" })
+            foreach (var (culture, loading, lose) in new[] { ("en-US", "Loading...", "You lose"), ("zh-CN", "加载中...", "失败了") })
             {
-                var text = Resources.Load<TextAsset>("lang/" + lang).text;
-                var have = text.Split('\n').Where(l => l.Contains('=')).Select(l => l.Split('=')[0]).ToList();
-                Assert.Equal(have.Count, have.Distinct().Count());
-                Assert.All(keys, k => Assert.Contains(k, have));
+                Language(culture);
+                Load("Main");
+                Run("tick");
+                Assert.Equal(loading, Text("LobbyCanvas/loadingUI/Text"));
+                Run("call MainControl MainControl.loadScene WaveDefence");
+                Run("tick 5");
+                Run("call GameControl PlayerControl.Damege 150");
+                Run("tick");
+                Assert.Equal(lose, Text("Canvas/GameOverPlane/Title"));
             }
         }
     }

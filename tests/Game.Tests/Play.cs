@@ -1,6 +1,8 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Host;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -17,6 +19,15 @@ namespace Game.Tests
         {
             Setup.Start(Data);
             Engine.Log = Logs.Add;
+            // the texts the tests expect are English ones, whatever the machine's language
+            Language("en-US");
+        }
+
+        /// <summary>The machine's language (Application.systemLanguage follows it), as at a new start: the language table is read again.</summary>
+        protected static void Language(string culture)
+        {
+            CultureInfo.CurrentUICulture = CultureInfo.DefaultThreadCurrentUICulture = new CultureInfo(culture);
+            typeof(LocalizationManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         }
 
         protected void Load(string scene) { SceneManager.Load(scene, LoadSceneMode.Single); }

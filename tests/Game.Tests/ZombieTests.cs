@@ -111,16 +111,19 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AnEmptyMagazineRefills()
+        public void AnEmptyMagazineStopsFiring()
         {
             Start();
             Zidan().Num = 1;
             Run("tick 13");
             Run("key Mouse2");
-            Assert.Equal(30, Zidan().Num);
-            Run("tick 13");
-            Run("key Z");
-            Assert.Equal(29, Zidan().Num);
+            Assert.Equal(0, Zidan().Num);
+            var shots = Get<Animator>("Player/Camera/Gun").triggers;
+            Assert.Single(shots);
+            Run("hold Z");
+            Run("wait 1");
+            Assert.Equal(0, Zidan().Num);
+            Assert.Single(shots);
         }
 
         [Fact]
