@@ -35,7 +35,6 @@ namespace UnityEngine.SceneManagement
         public static int sceneCount { get { return loaded.Count; } }
         public static Scene GetSceneAt(int index) { return loaded[index]; }
 
-        public static void LoadScene(int buildIndex) { LoadScene(registry[buildIndex].name); }
         public static void LoadScene(string name) { LoadSceneAsync(name, LoadSceneMode.Single); }
         public static AsyncOperation LoadSceneAsync(string name, LoadSceneMode mode)
         {
