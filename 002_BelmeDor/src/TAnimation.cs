@@ -24,6 +24,7 @@ public class TAnimation : MonoBehaviour
         // This reloads from Resources on every enable. An empty folder makes index 0 throw.
         sprites = Resources.LoadAll<Sprite>(Path);
         nowKey = 0;
+        add = true;
         tImage.sprite = sprites[nowKey];
         if (MirrorLoop)
         {
@@ -53,8 +54,8 @@ public class TAnimation : MonoBehaviour
         while (true)
         {
             Animation(add);
-            // The direction flips at either end, giving 0,1,2,1,0,1,… for three sprites. The add
-            // flag is not reset on enable.
+            // The direction flips at either end, giving 0,1,2,1,0,1,… for three sprites. Each
+            // enable starts forward from 0.
             if (nowKey == sprites.Length - 1 || nowKey == 0)
             {
                 add = !add;

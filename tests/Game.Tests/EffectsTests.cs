@@ -76,6 +76,12 @@ namespace Game.Tests
             Assert.Equal(360 - 200 * Time.time, Obj("Spinner").transform.eulerAngles.z, 1);
             Assert.Equal(new[] { "f0", "f1", "f2", "f0", "f1", "f2" }, Frames("EffectsUI/Anim", 30).SkipWhile(f => f != "f0").Take(6));
             Assert.Equal(new[] { "f0", "f1", "f2", "f1", "f0", "f1" }, Frames("EffectsUI/AnimMirror", 30).SkipWhile(f => f != "f0").Take(6));
+            // hidden while it steps back, it starts forward again when shown
+            var mirror = Obj("EffectsUI/AnimMirror");
+            for (int i = 0; i < 30 && Get<Image>("EffectsUI/AnimMirror").sprite.name != "f2"; i++) Run("tick");
+            mirror.SetActive(false);
+            mirror.SetActive(true);
+            Assert.Equal(new[] { "f0", "f1", "f2", "f1", "f0" }, Frames("EffectsUI/AnimMirror", 25).Take(5));
             Run("wait 3");
             Assert.False(debris);
         }
@@ -220,6 +226,11 @@ namespace Game.Tests
             Run("tick");
             Assert.True(Get<ParticleSystem>("Orbiter/Mark").isPlaying);
             Assert.Equal(1.5f, Get<ParticleSystem>("Orbiter/Mark").startSize, 3);
+            // targets set off to the side of the view head the way they circle too, either way round
+            var sides = Enumerable.Range(0, 10).Select(i => new GameObject("Side")).ToArray();
+            foreach (var side in sides) { side.transform.position = new Vector3(10, 0, 0); side.AddComponent<BelmeDor.TargetMoveAround>(); }
+            Run("tick");
+            Assert.All(sides, side => Assert.True(Vector3.Dot(side.transform.forward, side.transform.position - new Vector3(10, 0, 0)) > 0));
 
             var attacker = Obj("Attacker").transform;
             Assert.InRange(Get<ParticleSystem>("Attacker/ShootPoint").startSize - 1.5f * attacker.position.magnitude / 10, -0.05f, 0.05f);

@@ -125,7 +125,7 @@ namespace BelmeDor {
 
         public void SwitchToNone()
         {
-            state = AIState.MOVEAROUND;
+            state = AIState.NONE;
         }
         bool ma_inited;
         Vector3 ma_certernPos;
@@ -156,14 +156,14 @@ namespace BelmeDor {
 
         /// <summary>
         /// Horizontal tangent to the circle. Offset (3,0,4) gives bb = -0.75 and forward
-        /// (1,0,-0.75), whose dot with the offset is 0. A zero z offset makes bb infinite or NaN.
+        /// (1,0,-0.75), whose dot with the offset is 0. With a zero z offset the tangent is along z.
         /// </summary>
         private Vector3 RatateFoward(bool isClockWise)
         {
             Vector3 moveOffset = me.transform.position - ma_certernPos;
             Vector3 moveOffsetXZ = new Vector3(moveOffset.x, 0, moveOffset.z);
             float bb = -moveOffsetXZ.x * (moveOffset.z >= 0 ? 1 : -1) / moveOffsetXZ.z;
-            Vector3 targetWorldForward = new Vector3(moveOffset.z >= 0 ? 1 : -1, 0, bb);
+            Vector3 targetWorldForward = moveOffsetXZ.z == 0 ? new Vector3(0, 0, moveOffsetXZ.x >= 0 ? -1 : 1) : new Vector3(moveOffset.z >= 0 ? 1 : -1, 0, bb);
             return targetWorldForward * (isClockWise ? 1 : -1);
         }
         Vector3 mr_awayTargetPos;
@@ -203,7 +203,7 @@ namespace BelmeDor {
                 // Lerp by 3 times deltaTime eases toward the tangent over several frames instead
                 // of snapping.
                 transform.rotation = Quaternion.Lerp(me.transform.rotation, ToRotation0, Time.deltaTime * 3);
-                Vector3 moveOffset = me.transform.position - mr_certern;
+                Vector3 moveOffset = me.transform.position - ma_certernPos;
                 me.Go.transform.RotateAround(ma_certernPos, Vector3.up, AngleSpeed(me.Speed, moveOffset.magnitude) * Time.deltaTime * (ma_isClockWise ? 1 : -1));
             }
         }
@@ -297,7 +297,7 @@ namespace BelmeDor {
 
         public void SwitchToAttack()
         {
-            if (!mr_inited)
+            if (!at_inited)
             {
                 SwitchToNone();
                 return;
