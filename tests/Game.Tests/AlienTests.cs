@@ -85,6 +85,16 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheArGamesGunOnTheAlienPlayerFiresNothing()
+        {
+            Enter();
+            Obj("Player").AddComponent<BelmeDor.Player>();
+            Run("hold Mouse2");
+            Run("tick 10");
+            Assert.Empty(Recorder.exceptions);
+        }
+
+        [Fact]
         public void AliensInReachWearThePlayerDownAndTheEndScreenShowsScoreAndWave()
         {
             Enter();

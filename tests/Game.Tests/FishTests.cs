@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using BelmeDor;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -43,6 +44,59 @@ namespace Game.Tests
             Assert.Equal("177", HudText("TxtTime"));
             Assert.Equal(11, Fish().Length);
             Assert.Empty(Recorder.exceptions);
+        }
+
+        [Fact]
+        public void EachOfTheSixteenKindsComesAtTheStartAndLater()
+        {
+            Enter(1);
+            var first = new System.Collections.Generic.HashSet<string>();
+            for (int i = 0; i < 15; i++)
+            {
+                first.UnionWith(Fish().Select(f => f.name));
+                Run("call BelmeDor.FishGame FishGame.ReEnterCurLevel");
+                Run("tick 3");
+            }
+            Assert.Contains("Fish16(Clone)", first);
+            // later fish, one a frame (no gap), each put away at once
+            typeof(FishGame).GetField("m_CreateGap", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(FishGame.Instance, 0f);
+            var later = new System.Collections.Generic.HashSet<string>();
+            for (int i = 0; i < 160; i++)
+            {
+                foreach (var f in Fish()) { later.Add(f.name); f.GetComponent<EnemyAI>().Destroy(); }
+                Run("tick");
+            }
+            Assert.Contains("Fish1(Clone)", later);
+        }
+
+        [Fact]
+        public void AFishToldToIdleOrToAnAttackItHasNoTargetForHoldsStill()
+        {
+            Enter(1);
+            var ai = Fish()[0].GetComponent<EnemyAI>();
+            var at = ai.transform.position;
+            ai.SwitchAISate(AIState.ATTACK);
+            Assert.Equal(AIState.NONE, ai.state);
+            Run("tick 5");
+            Assert.Equal(at, ai.transform.position);
+            Assert.Empty(Recorder.exceptions);
+        }
+
+        [Fact]
+        public void ACirclingFishKeepsItsSpeedAroundAnyCentre()
+        {
+            Enter(1);
+            FishGame.Instance.enabled = false;
+            var fish = Fish()[0].transform;
+            float Step(Vector3 centre)
+            {
+                fish.GetComponent<EnemyAI>().SwitchToMoveAround(centre, true);
+                var at = fish.position;
+                Run("tick");
+                return Vector3.Distance(at, fish.position);
+            }
+            float aroundPlayer = Step(Vector3.zero);
+            Assert.InRange(Step(fish.position / 2) / aroundPlayer, 0.95f, 1.05f);
         }
 
         [Fact]

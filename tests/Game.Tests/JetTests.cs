@@ -59,6 +59,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void EachOfTheThreeJetKindsComes()
+        {
+            Enter();
+            var kinds = new System.Collections.Generic.HashSet<string>();
+            for (int i = 0; i < 15; i++)
+            {
+                kinds.UnionWith(Obj("Pool/Jets").transform.Cast<Transform>().Select(t => t.name));
+                Run("call BelmeDor.JetGame JetGame.ReEnterCurLevel");
+                Run("tick 5");
+            }
+            Assert.Equal(new[] { "Jet1(Clone)", "Jet2(Clone)", "Jet3(Clone)" }, kinds.OrderBy(k => k));
+        }
+
+        [Fact]
         public void JetsComeInAttackAndTheirBulletsCostHp()
         {
             Enter();

@@ -105,18 +105,18 @@ namespace BelmeDor
         {
             for (int i = 0, num = 10; i < num; i++)
             {
-                int fishType = UnityEngine.Random.Range(0, m_FishTypeNum - 1);
+                int fishType = UnityEngine.Random.Range(0, m_FishTypeNum);
                 Enemy fish = createFish(fishType);
                 randomFishData(fish);
                 for (int j = 0; j < m_Fishes.Count; j++)
                 {
                     if (UnityEngine.Random.Range(0f, 1f) >= 0.2f)
                     {
-                        m_Fishes[i].AI.SwitchToMoveAround(PlayerTrans.position, UnityEngine.Random.Range(0, 2) > 0);
+                        m_Fishes[j].AI.SwitchToMoveAround(PlayerTrans.position, UnityEngine.Random.Range(0, 2) > 0);
                     }
                     else
                     {
-                        m_Fishes[i].AI.SwitchToMoveRandom(PlayerTrans.position, 20, false);
+                        m_Fishes[j].AI.SwitchToMoveRandom(PlayerTrans.position, 20, false);
                     }
                 }
             }
@@ -125,7 +125,7 @@ namespace BelmeDor
         /// <summary>
         /// Reuses an inactive fish of the same type if one exists; otherwise it instantiates one in
         /// the fish pool. Every call counts one more active fish, and the list never holds the same
-        /// fish twice.
+        /// fish twice nor gives a reused fish its handlers again.
         /// </summary>
         Enemy createFish(int fishType)
         {
@@ -153,7 +153,6 @@ namespace BelmeDor
                 iTween.PunchScale(go, Vector3.one * 0.5f, 1);
                 PlayerTrans.GetComponent<AudioSource>().PlayOneShot(hitClip);
             };
-            fish.AI.OnHitted += fishHit;
 
             var scorePre = Resources.Load<GameObject>("Prefabs/Explosion/Score");
             // Each kill adds 100 points and leaves a score effect. The effect is tracked in
@@ -166,10 +165,11 @@ namespace BelmeDor
                 score.transform.SetParent(m_ScorePool);
                 m_Scores.Add(score);
             };
-            fish.AI.OnDead += someOneDid;
             activeCount++;
             if (!m_Fishes.Contains(fish))
             {
+                fish.AI.OnHitted += fishHit;
+                fish.AI.OnDead += someOneDid;
                 m_Fishes.Add(fish);
             }
 
@@ -240,7 +240,7 @@ namespace BelmeDor
             {
                 if (bornGapCount > m_CreateGap) { bornGapCount -=m_CreateGap; }
 
-                int fishType = UnityEngine.Random.Range(1, m_FishTypeNum);
+                int fishType = UnityEngine.Random.Range(0, m_FishTypeNum);
                 Enemy fish = createFish(fishType);
                 randomFishData(fish);
                 if (UnityEngine.Random.Range(0f, 1f) >= 0.3f)

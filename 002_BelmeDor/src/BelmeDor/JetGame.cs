@@ -110,7 +110,7 @@ namespace BelmeDor
             for (int i = 0; i < createNum; i++)
             {
 				// 产生一架敌机
-                int typeNum = UnityEngine.Random.Range(0, 2);
+                int typeNum = UnityEngine.Random.Range(0, m_JetTypeNum);
                 Enemy ai = createJet(typeNum);
                 
                 // 随机分配参数
@@ -124,11 +124,11 @@ namespace BelmeDor
                     float ran = UnityEngine.Random.Range(0.0f, 1.0f);
                     if (ran >= 0.6f)
                     {
-                        m_Jets[i].AI.SwitchToMoveAround(PlayerTrans.position, UnityEngine.Random.Range(0, 2)>0 ? true : false);
+                        m_Jets[j].AI.SwitchToMoveAround(PlayerTrans.position, UnityEngine.Random.Range(0, 2)>0 ? true : false);
                     }
                     else
                     {
-                        m_Jets[i].AI.SwitchToMoveRandom(PlayerTrans.position, 40, true);
+                        m_Jets[j].AI.SwitchToMoveRandom(PlayerTrans.position, 40, true);
                     }
                 }
 
@@ -279,7 +279,7 @@ namespace BelmeDor
                 // The bound is drawn again on every pass, so the number of jets per wave varies.
                 for (int i = 0; i < UnityEngine.Random.Range(1, 3); i++)
                 {
-                    int typeNum = UnityEngine.Random.Range(0, 2);
+                    int typeNum = UnityEngine.Random.Range(0, m_JetTypeNum);
                     Enemy ai = createJet(typeNum);
 
                     // 随机分配参数
@@ -314,7 +314,7 @@ namespace BelmeDor
 
                     // Only active jets more than 20 units away that are not already attacking and
                     // are past their switch cooldown begin an attack run.
-                    if (dis > 20 && m_Jets[i].Go.activeSelf && m_Jets[i].AI.state != AIState.ATTACK && m_Jets[i].AI.SwitchGapCount<0)
+                    if (newAtkNum > 0 && dis > 20 && m_Jets[i].Go.activeSelf && m_Jets[i].AI.state != AIState.ATTACK && m_Jets[i].AI.SwitchGapCount<0)
                     {
                         m_Jets[i].AI.SwitchToAttack(PlayerTrans.gameObject, 1);
                         newAtkNum --;

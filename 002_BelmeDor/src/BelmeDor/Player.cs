@@ -107,7 +107,7 @@ namespace BelmeDor
         }
 
         /// <summary>
-        /// Games not listed here get zero muzzles and zero bullet types.
+        /// Games not listed here get zero muzzles and zero bullet types, so Shoot fires nothing.
         /// </summary>
         void switchGun()
         {
@@ -184,7 +184,7 @@ namespace BelmeDor
 
             if (m_BulletNum != -999 && m_BulletNum <= 0) { return; }
 
-            if (!Shooting) { return; }
+            if (!Shooting || m_Bullet.Length == 0) { return; }
 
             // The fish game fires only on a fresh press; holding the button does not repeat.
             if(GameManager.Instance.CurrentGame == GameName.FishCapture && (!BluetoothManager.Instance.OnButtonDown() && !Input.GetMouseButtonDown(2))) { return; }

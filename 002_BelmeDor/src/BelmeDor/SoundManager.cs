@@ -147,9 +147,8 @@ namespace BelmeDor
                 SSoundEffect _effect = mEffectList[name];
                 _effect.m_AudioSourse.loop = false;
                 _effect.m_AudioSourse.time = 0;
-                // This uses Time.time while new entries use realtimeSinceStartup. Check compares
-                // against realtimeSinceStartup.
-                _effect.m_fStartTick = Time.time;
+                // Check compares against realtimeSinceStartup, as for new entries.
+                _effect.m_fStartTick = Time.realtimeSinceStartup;
                 _effect.m_AudioSourse.Play();
                 return;
             }

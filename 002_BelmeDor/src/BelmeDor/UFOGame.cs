@@ -109,6 +109,8 @@ namespace BelmeDor
         {
             isStart = true;
             FireUFO = true;
+            // One countdown per launch; it clears FireUFO a second later.
+            StartCoroutine(StartGame());
         }
 
         public void FireUFOFormLeft()
@@ -142,11 +144,8 @@ namespace BelmeDor
                 {
                     // While FireUFO is set, the launch UFO moves along the player's forward
                     // direction each frame.
-                    UFOstart.transform.Translate(PlayerTrans.transform.forward,Space.Self);
+                    UFOstart.transform.Translate(PlayerTrans.transform.forward,Space.World);
                 }
-                // A coroutine is started every frame while FireUFO is set, so several may run
-                // until the first one clears the flag a second later.
-                StartCoroutine(StartGame());
             }
 
             if (StartCountDown)
