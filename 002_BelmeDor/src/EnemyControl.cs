@@ -49,7 +49,7 @@ public class EnemyControl : MonoBehaviour {
         Destroy(obj, 1);
 
         // IsDead keeps later hits from starting a second death coroutine.
-        if (Health < 0 && !IsDead)
+        if (Health <= 0 && !IsDead)
         {
             IsDead = true;
             StartCoroutine(Dead());

@@ -71,7 +71,7 @@ public class myComparer : IComparer
 {
     public int Compare(object x, object y)
     {
-        return Mathf.Abs(((GameObject)x).transform.position.x) > Mathf.Abs(((GameObject)y).transform.position.x) ? -1 : 1;
+        return Mathf.Abs(((GameObject)y).transform.position.x).CompareTo(Mathf.Abs(((GameObject)x).transform.position.x));
     }
 }
 

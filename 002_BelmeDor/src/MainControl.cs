@@ -23,7 +23,7 @@ public class MainControl : MonoBehaviour {
 	public GameObject gameOverUI;
 
 	[SerializeField]
-	private string DOMAIN_CFG_URL = "http://dl.res.gamehub.example/domain_config.json";
+	private string DOMAIN_CFG_URL = "https://dl.res.gamehub.example/domain_config.json";
 	private string RESOURCE_URL = string.Empty;
 	private string ANDROID_DOMAIN = "android/";
 	private string IOS_DOMAIN = "ios/";
@@ -96,7 +96,7 @@ public class MainControl : MonoBehaviour {
 					this.JSON_DOMAIN = (string)cfgInfoRoot[CfgDomainJsonKey.DebugDomainURL];
 				} else {
 					this.RESOURCE_URL = (string)cfgInfoRoot[CfgDomainJsonKey.ResourceURL];	
-					this.JSON_DOMAIN = domainurl+ANDROID_DOMAIN;
+					this.JSON_DOMAIN = domainurl+(Application.platform == RuntimePlatform.IPhonePlayer ? IOS_DOMAIN : ANDROID_DOMAIN);
 					Debug.Log("URL:"+this.JSON_DOMAIN);
 				}
 			}

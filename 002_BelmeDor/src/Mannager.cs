@@ -13,15 +13,14 @@ public class Mannager : MonoBehaviour {
 	void Update () {
 		timer += Time.deltaTime;  
 
-		// Resetting timer inside the loop ends it after one pass, so one pair spawns about every 4
-		// s whatever Num is above 0. With Num 0 nothing spawns and timer keeps growing.
+		// Num pairs spawn about every 4 s. With Num 0 nothing spawns.
 		if (timer > 4) {  
 			for(int i=0;i<Num&&timer>3;i++)
 			{
 				Instantiate(Zombie, new Vector3(Random.Range(41.88f, 36.59f), 1, Random.Range(1,5.8f)), Quaternion.identity);  
 				Instantiate(Zombie, new Vector3(Random.Range(3.26f,-1.55f), 1, Random.Range(39.71f,44.93f)), Quaternion.identity);  
-				timer=0;
 			}
+			timer=0;
 		}
 	}
 }

@@ -82,6 +82,7 @@ public class MiniMapManager : MonoBehaviour
             MiniMapModel model = icons.Find(icon => icon.Target == target);
             Destroy(model.Icon.gameObject);
             Destroy(model.Tag.gameObject);
+            icons.Remove(model);
         }
         catch { }
     }

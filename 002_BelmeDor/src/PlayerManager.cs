@@ -51,6 +51,7 @@ public class PlayerManager : MonoBehaviour
     private int timer;
     private bool isFiring;
     private int c;
+    private bool audioPlaying;
 
     private int playerHp = 10;
 
@@ -123,6 +124,9 @@ public class PlayerManager : MonoBehaviour
 
     public IEnumerator PlayAudio()
     {
+        // One loop plays the gun sound: a second start (ReloadUI's, after a reload) ends at once.
+        if (audioPlaying) yield break;
+        audioPlaying = true;
         while (true)
         {
             // Plays the gun sound every 0.075 to 0.125 seconds while firing and hides the gun

@@ -40,8 +40,8 @@ public class highscoremanager : MonoBehaviour
             PlayerPrefs.Save();          
         }
         // Relies on child order: the first Text is this score, the second the best score.
-        GetComponentsInChildren<Text>()[0].text = LocalizationManager.GetInstance.GetValue("Thisscore") + score;
-        GetComponentsInChildren<Text>()[1].text = LocalizationManager.GetInstance.GetValue("Bestscore") + highScore;
+        GetComponentsInChildren<Text>(true)[0].text = LocalizationManager.GetInstance.GetValue("Thisscore") + score;
+        GetComponentsInChildren<Text>(true)[1].text = LocalizationManager.GetInstance.GetValue("Bestscore") + highScore;
         gameObject.SetActive(true);
     }
     

@@ -149,6 +149,7 @@ namespace UnityEngine
         public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
         public T GetComponentInChildren<T>() { return (T)(object)Search(typeof(T), true).FirstOrDefault(); }
         public T[] GetComponentsInChildren<T>() { return Search(typeof(T), true).Cast<T>().ToArray(); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive) { return Search(typeof(T), true, includeInactive).Cast<T>().ToArray(); }
         public T GetComponentInParent<T>()
         {
             for (Transform t = transform; t != null; t = t.parent)
@@ -157,13 +158,13 @@ namespace UnityEngine
         }
 
         // The object itself is always searched; children are searched while they are active
-        // themselves (as the documentation of includeInactive says).
-        IEnumerable<Component> Search(Type type, bool self)
+        // themselves, or all of them with includeInactive (as its documentation says).
+        IEnumerable<Component> Search(Type type, bool self, bool includeInactive = false)
         {
             foreach (var c in m_GameObject.components) if (!c.destroyed && type.IsInstanceOfType(c)) yield return c;
             foreach (Transform child in transform.children.ToArray())
-                if (child.gameObject.activeSelf)
-                    foreach (var c in child.Search(type, true)) yield return c;
+                if (includeInactive || child.gameObject.activeSelf)
+                    foreach (var c in child.Search(type, true, includeInactive)) yield return c;
         }
     }
 

@@ -98,6 +98,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AReloadEndingWithTheMiddleButtonHeldKeepsOneGunSound()
+        {
+            Enter("Easy Mode");
+            Run("hold Mouse2");
+            Until(() => PlayerManager.Reloading);
+            Until(() => !PlayerManager.Reloading, 40);
+            // the sound starts again every 0.075 to 0.125 s, 4 to 7 frames: at most 38 times in 150 frames
+            var gun = Get<AudioSource>("Player/View/Gun");
+            int plays = 0;
+            for (int i = 0; i < 150; i++) { Run("tick"); if (gun.isPlaying && gun.time == 0) plays++; }
+            Assert.InRange(plays, 20, 38);
+        }
+
+        [Fact]
         public void AnEnemyAtItsPathEndHurtsThePlayerOnce()
         {
             Enter("Hell Mode");

@@ -65,6 +65,8 @@ namespace Game.Tests
             Assert.Equal(0f, third.transform.localPosition.x);
             Assert.Equal(third.transform, third.transform.parent.GetChild(third.transform.parent.childCount - 1));
             Assert.Equal(-300f, Cards()[1].transform.localPosition.x);
+            // two cards as far from the centre draw in either order
+            Assert.Equal(0, new myComparer().Compare(Cards()[1], Cards()[3]));
         }
 
         [Fact]

@@ -40,9 +40,12 @@ namespace Game.Tests
             Assert.Contains(pair, z => z.transform.position.x < 5 && z.transform.position.z > 38);
             Run("wait 4");
             Assert.Equal(4, Zombies().Length);
+            Obj("Mannager").GetComponent<Mannager>().Num = 2;
+            Run("wait 4");
+            Assert.Equal(8, Zombies().Length);
             Obj("Mannager").GetComponent<Mannager>().Num = 0;
             Run("wait 4");
-            Assert.Equal(4, Zombies().Length);
+            Assert.Equal(8, Zombies().Length);
         }
 
         [Fact]
