@@ -32,7 +32,7 @@ public class AlientGameJs : MonoBehaviour
 	public virtual void AddScore (int score)
 	{
 		if (player.Hp > 0)
-			Score += 100;
+			Score += score;
 	}
 	
 	public virtual void Update ()

@@ -39,10 +39,11 @@ public class BulletJs : MonoBehaviour
 	
 	public virtual void ParticleHitted (RaycastHit hit)
 	{
-		// The effect spawns only when both arrays have the same non-zero length.
-		if (ParticleHit.Length > 0 && HitTagLists.Length == ParticleHit.Length)
+		// The effect spawns only when both arrays have the same non-zero length and the hit's tag
+		// is listed: the n-th listed tag spawns the n-th effect.
+		int index = System.Array.IndexOf(HitTagLists, hit.collider.tag);
+		if (ParticleHit.Length > 0 && HitTagLists.Length == ParticleHit.Length && index >= 0)
 		{
-			int index = 0;
 			GameObject instance = (GameObject)Instantiate(ParticleHit[index], hit.point, Quaternion.identity);
 			instance.transform.forward = hit.normal;
 			Destroy(instance, 1);
@@ -65,7 +66,7 @@ public class BulletJs : MonoBehaviour
 					HitTarget(hit.collider);
 				// Push strength is ForceHit plus current speed, for example 1000 + 20 = 1020,
 				// applied along forward.
-				if (hit.rigidbody) hit.rigidbody.AddForceAtPosition((ForceHit + GetComponent<Rigidbody>().velocity.magnitude) * transform.forward, hit.point);
+				if (hit.rigidbody) hit.rigidbody.AddForceAtPosition((ForceHit + (GetComponent<Rigidbody>() ? GetComponent<Rigidbody>().velocity.magnitude : 0)) * transform.forward, hit.point);
 				}
 				Destroy(gameObject);
 			}

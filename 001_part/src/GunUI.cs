@@ -18,15 +18,20 @@ public class GunUI : MonoBehaviour
 	public void  OnGUI ()
 	{
 		if (skin)
+		{
 			GUI.skin = skin;
-		skin.label.fontSize = 25;
-		skin.label.alignment = TextAnchor.UpperLeft;
+			skin.label.fontSize = 25;
+			skin.label.alignment = TextAnchor.UpperLeft;
+		}
 
 		if (GetComponent<Status>())
 		GUI.Label(new Rect(40, Screen.height-40, 300, 30), "ARMOR "+GetComponent<Status>().Hp);
 
 		// These settings stay on the skin asset, so later labels drawn with it inherit them.
-		skin.label.fontSize = 13;
-		skin.label.alignment = TextAnchor.UpperRight;
+		if (skin)
+		{
+			skin.label.fontSize = 13;
+			skin.label.alignment = TextAnchor.UpperRight;
+		}
 	}
 }
