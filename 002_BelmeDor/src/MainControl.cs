@@ -727,6 +727,7 @@ public class MainControl : MonoBehaviour {
 		MD5 md5 = MD5.Create();
 		byte[] inputBytes = System.Text.Encoding.ASCII.GetBytes(input);
 		byte[] hash = md5.ComputeHash(inputBytes);
+		md5.Clear();
 
 		string sb = string.Empty;
 		for (int i = 0; i < hash.Length; i++){

@@ -160,6 +160,7 @@ namespace UnityEngine
         public WebCamTexture(string deviceName, int requestedWidth, int requestedHeight, int requestedFPS) { name = deviceName; }
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = true; }
+        public void Stop() { isPlaying = false; }
     }
 
     public enum TextAnchor { UpperLeft, UpperRight, MiddleCenter }

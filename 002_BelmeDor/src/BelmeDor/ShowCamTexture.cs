@@ -4,11 +4,13 @@ namespace BelmeDor
 {
     public class ShowCamTexture : MonoBehaviour
     {	
+        WebCamTexture webCamTexture;
+
         void Start()
         {
             // Uses the first camera that is not front-facing. With no such device, the image keeps
             // its texture and nothing plays.
-            WebCamTexture webCamTexture = null;
+            webCamTexture = null;
 
             for (int i = 0; i < WebCamTexture.devices.Length; i++)
             {
@@ -25,6 +27,13 @@ namespace BelmeDor
                 GetComponent<UnityEngine.UI.RawImage>().texture = webCamTexture;
                 webCamTexture.Play ();
             }
+        }
+
+        // The camera is released with the image.
+        void OnDestroy()
+        {
+            if (webCamTexture != null)
+                webCamTexture.Stop();
         }
 
         // Update is called once per frame
