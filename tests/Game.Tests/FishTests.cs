@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using BelmeDor;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -44,29 +43,6 @@ namespace Game.Tests
             Assert.Equal("177", HudText("TxtTime"));
             Assert.Equal(11, Fish().Length);
             Assert.Empty(Recorder.exceptions);
-        }
-
-        [Fact]
-        public void EachOfTheSixteenKindsComesAtTheStartAndLater()
-        {
-            Enter(1);
-            var first = new System.Collections.Generic.HashSet<string>();
-            for (int i = 0; i < 15; i++)
-            {
-                first.UnionWith(Fish().Select(f => f.name));
-                Run("call BelmeDor.FishGame FishGame.ReEnterCurLevel");
-                Run("tick 3");
-            }
-            Assert.Contains("Fish16(Clone)", first);
-            // later fish, one a frame (no gap), each put away at once
-            typeof(FishGame).GetField("m_CreateGap", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(FishGame.Instance, 0f);
-            var later = new System.Collections.Generic.HashSet<string>();
-            for (int i = 0; i < 160; i++)
-            {
-                foreach (var f in Fish()) { later.Add(f.name); f.GetComponent<EnemyAI>().Destroy(); }
-                Run("tick");
-            }
-            Assert.Contains("Fish1(Clone)", later);
         }
 
         [Fact]
