@@ -73,6 +73,9 @@ namespace Game.Tests
             }
             float aroundPlayer = Step(Vector3.zero);
             Assert.InRange(Step(fish.position / 2) / aroundPlayer, 0.95f, 1.05f);
+            // level with the centre in z, it turns onto the tangent, along z
+            fish.GetComponent<EnemyAI>().SwitchToMoveAround(fish.position - new Vector3(5, 0, 0), true);
+            Assert.Equal(-1, fish.forward.z, 3);
         }
 
         [Fact]
