@@ -46,8 +46,8 @@ public class ArenaControl : MonoBehaviour {
             {
                 // Spawns one robot once more than t seconds have passed, at a random spawn point.
                 // The timer then resets to 0, dropping any overshoot.
-                var r = Instantiate(robotPrefab) as GameObject;
-                r.transform.position = spawns[Random.Range(0, spawns.Length)].position; 
+                GameObject robot = Instantiate(robotPrefab);
+                robot.transform.position = spawns[Random.Range(0, spawns.Length)].position; 
                 timer = 0;
             }
         }

@@ -71,7 +71,7 @@ public class GameControl : MonoBehaviour {
         }
     }
 
-	private bool IsEnemy()
+	private bool IsEnemyCleared()
 	{
 		GameObject[] go = GameObject.FindGameObjectsWithTag("Enemy");
 		return go.Length <= 0;
@@ -88,7 +88,7 @@ public class GameControl : MonoBehaviour {
 		{
 			//等待场内敌人死亡
 			yield return new WaitUntil (() => {
-				return IsEnemy();
+				return IsEnemyCleared();
 			});
             /* 下一波敌人之前 休息2秒 */
             yield return new WaitForSeconds(2);
@@ -102,17 +102,17 @@ public class GameControl : MonoBehaviour {
 
             for (int w = 0; w < item[j-1].WaveEnemys; w++)
 			{
-                int temp;
+                int posIndex;
                 if (j>=3)
                 {
                     // Int Range excludes the upper bound, giving 2 or 3.
-                    temp = Random.Range(2, 4);
+                    posIndex = Random.Range(2, 4);
                 }
                 else
                 {
-                    temp = Random.Range(0, 2);
+                    posIndex = Random.Range(0, 2);
                 }
-                GameObject go = Instantiate(Enemy, SpawnPos[temp].position, Enemy.transform.rotation) as GameObject;
+                GameObject go = Instantiate(Enemy, SpawnPos[posIndex].position, Enemy.transform.rotation) as GameObject;
 				go.GetComponent<EnemyControl> ().Init (item[j-1].Attack , item[j-1].Health);
 				yield return new WaitForSeconds(item[j-1].SpawnEnemysTime);
 			}

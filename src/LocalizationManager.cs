@@ -99,27 +99,26 @@ public class LocalizationManager
     public LocalizationManager()
     {
         //加载Txt文件，
-        TextAsset Ta = Resources.Load<TextAsset>("lang/" + Lang.language);
-        string str = Ta.text;
+        TextAsset asset = Resources.Load<TextAsset>("lang/" + Lang.language);
         //以相应的符号进行分割，我们之后看看分割后是什么结构的
-        string[] array = str.Split('\n');
+        string[] lines = asset.text.Split('\n');
 
-        foreach (string s in array)
+        foreach (string line in lines)
         {
-            if (s == null)
+            if (line == null)
             {
                 continue;
             }
             // Only the text between the first and second '=' is kept, so values cannot contain
             // '='. Lines without '=' are skipped.
-            string[] array2 = s.Split('=');
-            if (array2.Length < 2)
+            string[] pair = line.Split('=');
+            if (pair.Length < 2)
             {
                 continue;
             }
-            Debug.Log("key:" + array2[0] + " value:" + array2[1]);
+            Debug.Log("key:" + pair[0] + " value:" + pair[1]);
             // Dictionary.Add throws on a repeated key, so each key may appear only once per file.
-            dic.Add(array2[0], array2[1]);
+            dic.Add(pair[0], pair[1]);
         }
     }
 

@@ -681,15 +681,15 @@ public class MainControl : MonoBehaviour {
 	public void startSelectedGame() {
 		int index = CoverFlow.currentIndex;
 		GameObject obj = CoverFlow.photos[index];
-		gameinfo go = obj.GetComponent<gameinfo>();
-		if (go != null) {
-			if( go.built_in ) {
-				loadScene(go.scenename);
+		gameinfo game = obj.GetComponent<gameinfo>();
+		if (game != null) {
+			if( game.built_in ) {
+				loadScene(game.scenename);
 			}else{
-				int returnVar=GameFactory.Instance.openExternalGame(go.downloadURL_iOS,go.downloadURL_Android,go.launchURL_iOS,go.launchURL_Android,go.param);
+				int returnVar=GameFactory.Instance.openExternalGame(game.downloadURL_iOS,game.downloadURL_Android,game.launchURL_iOS,game.launchURL_Android,game.param);
 				if (returnVar == 1) {
-					go.isShow = true;
-					go.progressBar.SetActive (true);
+					game.isShow = true;
+					game.progressBar.SetActive (true);
 				}
 			}
 		}

@@ -98,13 +98,13 @@ public class Player : MonoBehaviour {
                     hit.collider.gameObject.AddComponent<Rigidbody>();
                 }else if(hit.collider.gameObject.tag == "VanishTrap")
                 {
-                    GameObject objms = hit.collider.gameObject.transform.GetChild(0).gameObject;
+                    GameObject child = hit.collider.gameObject.transform.GetChild(0).gameObject;
                     // The first child is detached so it survives the parent's destruction 0.1 s
                     // later.
-                    objms.transform.parent = null;
-                    if (objms)
+                    child.transform.parent = null;
+                    if (child)
                     {
-                        objms.SetActive(true);
+                        child.SetActive(true);
                     }
 
                     Destroy(hit.collider.gameObject,0.1f);

@@ -55,11 +55,11 @@ public class PlayerControl : MonoBehaviour {
     public void AddAttack()
     {
         // Int range 1..4.
-        int temp = Random.Range(1, 5);
+        int gain = Random.Range(1, 5);
         //攻击力随机增加
-        Attack += temp;
+        Attack += gain;
         AttackText.text = Attack.ToString();
-		StartCoroutine (AddTitle (LocalizationManager.GetInstance.GetValue("Attackadd") + temp));
+		StartCoroutine (AddTitle (LocalizationManager.GetInstance.GetValue("Attackadd") + gain));
     }
 
     /// <summary>
@@ -86,9 +86,9 @@ public class PlayerControl : MonoBehaviour {
     public void AddBullet()
     {
         // Only the capacity grows. The current count shows the gain after the next reload.
-        int temp = Random.Range(1, 5);
-        MaxBullet += temp;
-        StartCoroutine(AddTitle(LocalizationManager.GetInstance.GetValue("Bulletsadd") + temp.ToString()));
+        int gain = Random.Range(1, 5);
+        MaxBullet += gain;
+        StartCoroutine(AddTitle(LocalizationManager.GetInstance.GetValue("Bulletsadd") + gain.ToString()));
     }
 
     /// <summary>

@@ -5,14 +5,14 @@ public class PlayerHp : MonoBehaviour {
 	private Image _Hp;
 	public GameObject fail;
     private bool die;
-	private Image Zombie;
+	private Image zombieUI;
 	// Use this for initialization
 	void Start () {
 		_Hp = GameObject.Find("_Hp").GetComponent<Image>();
 		// True until the defeat screen is shown, so showScore runs only once.
 		die = true;
-		Zombie = GameObject.Find("ZombieUI").GetComponent<Image>();
-		Zombie.enabled = false;
+		zombieUI = GameObject.Find("ZombieUI").GetComponent<Image>();
+		zombieUI.enabled = false;
 	}
 	
 	// Update is called once per frame
@@ -45,10 +45,10 @@ public class PlayerHp : MonoBehaviour {
 	}
 
 	private void ShowZombieUI(){
-		Zombie.enabled = true;
+		zombieUI.enabled = true;
 	}
 
 	private void CloseZombieUI(){
-		Zombie.enabled = false;
+		zombieUI.enabled = false;
 	}
 }

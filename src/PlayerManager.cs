@@ -50,7 +50,7 @@ public class PlayerManager : MonoBehaviour
     private bool firing;
     private int timer;
     private bool isFiring;
-    private int c;
+    private int shotCount;
     private bool audioPlaying;
 
     private int playerHp = 10;
@@ -159,12 +159,12 @@ public class PlayerManager : MonoBehaviour
         if (timer % fireSpeed == 0)
         {
             shooter.Fire(timer / fireSpeed - 1);           
-            c++;
+            shotCount++;
             // Only one bullet is used up per three shots.
-            if (c == 3)
+            if (shotCount == 3)
             {
                 BulletCount--;
-                c = 0;
+                shotCount = 0;
             }
         }
         if (timer / fireSpeed > 2)

@@ -23,11 +23,11 @@ public class startGameButton : MonoBehaviour {
 
 		} else {
 
-			int currentIndex = 0;
+			int cardIndex = 0;
 
-			for(currentIndex = 0; currentIndex < CoverFlow.photos.Count; currentIndex++) {
+			for(cardIndex = 0; cardIndex < CoverFlow.photos.Count; cardIndex++) {
 
-			if (GetComponentInParent<gameinfo>().gameObject == CoverFlow.photos [currentIndex]){
+			if (GetComponentInParent<gameinfo>().gameObject == CoverFlow.photos [cardIndex]){
 				
 					break;
 					
@@ -35,8 +35,8 @@ public class startGameButton : MonoBehaviour {
 				
 			}
 
-			// If the card isn't in photos, currentIndex equals photos.Count here.
-			CoverFlow.sharedInstance.moveSlider(currentIndex);
+			// If the card isn't in photos, cardIndex equals photos.Count here.
+			CoverFlow.sharedInstance.moveSlider(cardIndex);
 
 		}
 

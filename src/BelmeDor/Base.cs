@@ -29,7 +29,7 @@ namespace BelmeDor {
                 {
                     // A null result is not kept, so the lookup repeats on each access until that
                     // manager has been registered.
-                    m_ResMgr = facade.GetManager<ResourceManager>(ManagerName.Resource); ;
+                    m_ResMgr = facade.GetManager<ResourceManager>(ManagerName.Resource);
                 }
                 return m_ResMgr;
             }
@@ -48,16 +48,16 @@ namespace BelmeDor {
             }
         }
 
-        private UIManager m_UISoundMgr;
+        private UIManager m_UIMgr;
         protected UIManager UIManager
         {
             get
             {
-                if (m_UISoundMgr == null)
+                if (m_UIMgr == null)
                 {
-                    m_UISoundMgr = facade.GetManager<UIManager>(ManagerName.UI);
+                    m_UIMgr = facade.GetManager<UIManager>(ManagerName.UI);
                 }
-                return m_UISoundMgr;
+                return m_UIMgr;
             }
         }
 

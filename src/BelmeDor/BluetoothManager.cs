@@ -24,7 +24,7 @@ namespace BelmeDor
 
         private int m_GunButtonState;
         private int m_LastGunButtonState;
-        private bool m_ButtonUped = false;
+        private bool m_ButtonChanged = false;
 
         private int m_ConnectState;
         private int m_LastConnectState;
@@ -38,7 +38,7 @@ namespace BelmeDor
                 return true;
             }
             // The gun's state is 1 and changed this frame, which makes this a press edge.
-            bool buttonState = m_GunButtonState == 1 && m_ButtonUped;
+            bool buttonState = m_GunButtonState == 1 && m_ButtonChanged;
             return isTest ? Input.GetMouseButtonDown(2) : buttonState;
         }
 
@@ -62,7 +62,7 @@ namespace BelmeDor
         void Update()
         {
             // Cleared first so the edge flag lasts exactly one frame.
-            m_ButtonUped = false;
+            m_ButtonChanged = false;
 
             m_LastConnectState = m_ConnectState;
             int connestat = GameFactory.Instance.getBleConnState();
@@ -84,7 +84,7 @@ namespace BelmeDor
             
             if (m_LastGunButtonState != m_GunButtonState)
             {
-                m_ButtonUped = true;
+                m_ButtonChanged = true;
             }
             KeepCheckState();
         }

@@ -89,12 +89,12 @@ namespace BelmeDor {
                     // The bar is 500 wide at full health. For example, 3 of 5 HP gives a sizeDelta
                     // of 300 by 20.
                     float rate = f_Hp / f_HpMax * 500f;
-                    var btn = me.transform.Find("Blood/FightRoleUIPanel/Blood/Progress");
-                    if (btn != null)
+                    var progress = me.transform.Find("Blood/FightRoleUIPanel/Blood/Progress");
+                    if (progress != null)
                     {
                         Debug.LogError("rate" + rate);
                         Debug.LogError("(hp / hpmax)" + f_Hp / f_HpMax);
-                        btn.GetComponent<RectTransform>().sizeDelta = new Vector2(rate, 20f);
+                        progress.GetComponent<RectTransform>().sizeDelta = new Vector2(rate, 20f);
                     }
                 }
                 else
@@ -130,7 +130,7 @@ namespace BelmeDor {
         bool ma_inited;
         Vector3 ma_certernPos;
         bool ma_isClockWise;
-        float mr_detlaDis;
+        float ma_radius;
 
         /// <summary>
         /// Resumes circling with the stored centre. If the enemy is more than 1 unit inside the
@@ -145,10 +145,10 @@ namespace BelmeDor {
                 return;
             }
 
-            if ((me.transform.position - ma_certernPos).magnitude < mr_detlaDis - 1)
+            if ((me.transform.position - ma_certernPos).magnitude < ma_radius - 1)
             {
-                mr_awayState = true;
-                mr_awayTargetPos = RandomDirection(true) * mr_detlaDis + ma_certernPos;
+                ma_awayState = true;
+                ma_awayTargetPos = RandomDirection(true) * ma_radius + ma_certernPos;
             }
             state = AIState.MOVEAROUND;
             SwitchGapCount += SwitchGap;
@@ -166,8 +166,8 @@ namespace BelmeDor {
             Vector3 targetWorldForward = moveOffsetXZ.z == 0 ? new Vector3(0, 0, moveOffsetXZ.x >= 0 ? -1 : 1) : new Vector3(moveOffset.z >= 0 ? 1 : -1, 0, bb);
             return targetWorldForward * (isClockWise ? 1 : -1);
         }
-        Vector3 mr_awayTargetPos;
-        bool mr_awayState;
+        Vector3 ma_awayTargetPos;
+        bool ma_awayState;
 
         /// <summary>
         /// The radius is fixed at the current distance to the centre, and the enemy is turned onto
@@ -180,24 +180,24 @@ namespace BelmeDor {
             state = AIState.MOVEAROUND;
             SwitchGapCount += SwitchGap;
             ma_inited = true;
-            mr_detlaDis = (me.transform.position - ma_certernPos).magnitude;
+            ma_radius = (me.transform.position - ma_certernPos).magnitude;
             me.transform.forward = RatateFoward(ma_isClockWise);
             needInit = false;
         }
 
         private void aiMoveAround()
         {
-            Vector3 deltAwayPosOffset = me.transform.position - mr_awayTargetPos;
+            Vector3 deltAwayPosOffset = me.transform.position - ma_awayTargetPos;
             // The away point must be reached within 3 units before circling resumes.
-            if (mr_awayState && deltAwayPosOffset.magnitude > 3f)
+            if (ma_awayState && deltAwayPosOffset.magnitude > 3f)
             {
-                move(mr_awayTargetPos);
+                move(ma_awayTargetPos);
             }
             else
             {
-                if (mr_awayState)
+                if (ma_awayState)
                 {
-                    mr_awayState = false;
+                    ma_awayState = false;
                 }
                 Quaternion ToRotation0 = Quaternion.LookRotation(RatateFoward(ma_isClockWise));
                 // Lerp by 3 times deltaTime eases toward the tangent over several frames instead

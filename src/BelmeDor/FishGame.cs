@@ -157,7 +157,7 @@ namespace BelmeDor
             var scorePre = Resources.Load<GameObject>("Prefabs/Explosion/Score");
             // Each kill adds 100 points and leaves a score effect. The effect is tracked in
             // m_Scores so QuitGame can destroy it.
-            System.Action<GameObject> someOneDid = (go) =>{
+            System.Action<GameObject> fishDead = (go) =>{
                 activeCount--;
                 GameScore += 100;
                 FishPanel.TxtScore.text = string.Empty + GameScore;
@@ -169,7 +169,7 @@ namespace BelmeDor
             if (!m_Fishes.Contains(fish))
             {
                 fish.AI.OnHitted += fishHit;
-                fish.AI.OnDead += someOneDid;
+                fish.AI.OnDead += fishDead;
                 m_Fishes.Add(fish);
             }
 

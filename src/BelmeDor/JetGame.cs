@@ -48,18 +48,18 @@ namespace BelmeDor
         public int LevelStar
         {
             get{
-                int level = 1;
+                int star = 1;
                 // Both checks include exactly 1.5 times the target, so a score of 2400 at level 3
                 // reaches the second test and ends as three stars.
                 if (GameScore >= LevelScore && GameScore <= 1.5f*LevelScore)
                 {
-                    level = 2;
+                    star = 2;
                 }
                 if (GameScore >= 1.5f*LevelScore)
                 {
-                    level = 3;
+                    star = 3;
                 }
-                return level;
+                return star;
             }
         }
 
@@ -111,10 +111,10 @@ namespace BelmeDor
             {
 				// 产生一架敌机
                 int typeNum = UnityEngine.Random.Range(0, m_JetTypeNum);
-                Enemy ai = createJet(typeNum);
+                Enemy jet = createJet(typeNum);
                 
                 // 随机分配参数
-                randomJetData(ai);
+                randomJetData(jet);
 
                 // 随机定义游动方式
                 for (int j = 0; j < m_Jets.Count; j++)
@@ -184,7 +184,7 @@ namespace BelmeDor
         }
         
         // 随机定义参数
-        private void randomJetData(Enemy fish){
+        private void randomJetData(Enemy jet){
 
 			// 随机速度
             int hp = UnityEngine.Random.Range(3, 10);
@@ -200,11 +200,11 @@ namespace BelmeDor
             }
             // The offset is drawn around the origin and then moved to the player's position.
             pos = pos + PlayerTrans.position;
-            fish.transform.position = pos;
+            jet.transform.position = pos;
 
-            fish.HP = hp;
-            fish.MAXhp = hp;
-            fish.Speed = speed;
+            jet.HP = hp;
+            jet.MAXhp = hp;
+            jet.Speed = speed;
         }
 
         public void QuitGame(){
@@ -280,19 +280,19 @@ namespace BelmeDor
                 for (int i = 0; i < UnityEngine.Random.Range(1, 3); i++)
                 {
                     int typeNum = UnityEngine.Random.Range(0, m_JetTypeNum);
-                    Enemy ai = createJet(typeNum);
+                    Enemy jet = createJet(typeNum);
 
                     // 随机分配参数
-                    randomJetData(ai);
+                    randomJetData(jet);
 
                     float ran = UnityEngine.Random.Range(0.0f, 1.0f);
                     if (ran >= 0.6f)
                     {
-                        ai.AI.SwitchToMoveAround(PlayerTrans.position, UnityEngine.Random.Range (0, 2) > 0 ? true : false);
+                        jet.AI.SwitchToMoveAround(PlayerTrans.position, UnityEngine.Random.Range (0, 2) > 0 ? true : false);
                     }
                     else
                     {
-                        ai.AI.SwitchToMoveRandom(PlayerTrans.position, 40, true);
+                        jet.AI.SwitchToMoveRandom(PlayerTrans.position, 40, true);
                     }
 
                 }

@@ -21,11 +21,11 @@ namespace BelmeDor
         {
             Vector3 distance = transform.position - certernPos;
             //用向量的点乘判断是否垂直，即向量与（1，0，z） 垂直
-            Vector3 A = new Vector3(distance.x, 0, distance.z);
+            Vector3 offsetXZ = new Vector3(distance.x, 0, distance.z);
             // Picks the horizontal direction that is perpendicular to the offset from the centre,
             // so the target starts out heading tangentially; with no z offset that is along z.
-            float z = -(A.x * (distance.z >= 0 ? 1 : -1)) / A.z;
-            Vector3 dir = A.z == 0 ? new Vector3(0, 0, A.x >= 0 ? -1 : 1) : new Vector3((distance.z >= 0 ? 1 : -1), 0, z);
+            float z = -(offsetXZ.x * (distance.z >= 0 ? 1 : -1)) / offsetXZ.z;
+            Vector3 dir = offsetXZ.z == 0 ? new Vector3(0, 0, offsetXZ.x >= 0 ? -1 : 1) : new Vector3((distance.z >= 0 ? 1 : -1), 0, z);
             isClockwise = Random.Range(0,2)>0 ? true : false;
             transform.forward = (dir * (isClockwise ? 1 : -1));
         }

@@ -28,8 +28,8 @@ namespace BelmeDor
         {
             updateMark();
             float playerDis = (transform.position - player.transform.position).magnitude;
-            Vector3 A = (player.position - transform.position).normalized;
-            float dot = Vector3.Dot(A, transform.forward);
+            Vector3 toPlayer = (player.position - transform.position).normalized;
+            float dot = Vector3.Dot(toPlayer, transform.forward);
             // Counts as lined up for a shot when within 20 units and the player is within about 25
             // degrees of its forward direction.
             if (playerDis < 20 && dot > 0.9f)

@@ -40,23 +40,23 @@ namespace BelmeDor
         public int LevelStar
         {
             get{
-                int level = 1;
+                int star = 1;
                 // Stars depend on hits compared with the level, e.g. at level 2 a score of 3 or
                 // less gives one star, 4 to 6 gives two, and 7 or more gives three.
                 if (Score <= m_Level + 1)
                 {
-                    level = 1;
+                    star = 1;
                 }
                 if (Score > m_Level + 1 && Score <= m_Level + 4)
                 {
-                    level = 2;
+                    star = 2;
                 }
                 if (Score > m_Level + 4)
                 {
-                    level = 3;
+                    star = 3;
                 }
                 
-                return level;
+                return star;
             }
         }
 

@@ -30,8 +30,8 @@ namespace zombie_01 {
 					// ammo is not 0.
 					if (timer > 0.25f&& zidan.Num!=0) {
 
-						GameObject Dfire = Instantiate (Fire, shoot.position, Quaternion.identity);
-						Destroy (Dfire, 0.1f);
+						GameObject fireEffect = Instantiate (Fire, shoot.position, Quaternion.identity);
+						Destroy (fireEffect, 0.1f);
 						zidan.Shoot ();
 
 						_animator.PlayInFixedTime ("Fire", 0, 0.1f);  
@@ -44,23 +44,23 @@ namespace zombie_01 {
 						if (Physics.Raycast (ray, out hit, Mathf.Infinity, -1 - (1 << 8))) {  
 							Debug.Log (hit.collider.gameObject.name);
 							if (hit.collider.gameObject.tag == "Zombie") {
-								Zombie M = hit.collider.gameObject.GetComponent<Zombie> ();
+								Zombie zombie = hit.collider.gameObject.GetComponent<Zombie> ();
 								// Zombies at 0 HP take no further hits or effects.
-								if (M._ZombieHp != 0) {
-									M.BeHit ();
-									GameObject D = Instantiate (DHit, hit.collider.transform.position + new Vector3 (0, 2, 0), transform.rotation);
-									Destroy (D, 0.2f);
-									GameObject S = Instantiate (ShootZombie, hit.collider.transform.position, Quaternion.identity);
-									Destroy (S, 2f);
+								if (zombie._ZombieHp != 0) {
+									zombie.BeHit ();
+									GameObject hitEffect = Instantiate (DHit, hit.collider.transform.position + new Vector3 (0, 2, 0), transform.rotation);
+									Destroy (hitEffect, 0.2f);
+									GameObject shotEffect = Instantiate (ShootZombie, hit.collider.transform.position, Quaternion.identity);
+									Destroy (shotEffect, 2f);
 								}
 							}  if (hit.collider.gameObject.tag == "Head") {
 								// The head collider sits under the zombie, so Zombie is found by
 								// searching upward.
-								Zombie H = hit.collider.gameObject.transform.GetComponentInParent<Zombie> ();
-								if (H._ZombieHp != 0) {
-									H.HitHead ();
-									GameObject D = Instantiate (DHead, hit.collider.transform.position + new Vector3 (0, 1, 0), transform.rotation);
-									Destroy (D, 0.2f);
+								Zombie zombie = hit.collider.gameObject.transform.GetComponentInParent<Zombie> ();
+								if (zombie._ZombieHp != 0) {
+									zombie.HitHead ();
+									GameObject headEffect = Instantiate (DHead, hit.collider.transform.position + new Vector3 (0, 1, 0), transform.rotation);
+									Destroy (headEffect, 0.2f);
 
 								}
 							}
