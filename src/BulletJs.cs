@@ -44,7 +44,7 @@ public class BulletJs : MonoBehaviour
 		int index = System.Array.IndexOf(HitTagLists, hit.collider.tag);
 		if (ParticleHit.Length > 0 && HitTagLists.Length == ParticleHit.Length && index >= 0)
 		{
-			GameObject instance = (GameObject)Instantiate(ParticleHit[index], hit.point, Quaternion.identity);
+			GameObject instance = Instantiate(ParticleHit[index], hit.point, Quaternion.identity);
 			instance.transform.forward = hit.normal;
 			Destroy(instance, 1);
 		}

@@ -112,7 +112,7 @@ public class GameControl : MonoBehaviour {
                 {
                     posIndex = Random.Range(0, 2);
                 }
-                GameObject go = Instantiate(Enemy, SpawnPos[posIndex].position, Enemy.transform.rotation) as GameObject;
+                GameObject go = Instantiate(Enemy, SpawnPos[posIndex].position, Enemy.transform.rotation);
 				go.GetComponent<EnemyControl> ().Init (item[j-1].Attack , item[j-1].Health);
 				yield return new WaitForSeconds(item[j-1].SpawnEnemysTime);
 			}

@@ -280,7 +280,7 @@ public class MainControl : MonoBehaviour {
 							tex.LoadImage(File.ReadAllBytes(file));
 						}
 						if( tex != null ){
-							GameObject htmlContent = Instantiate(pushInfoPrefab) as GameObject;
+							GameObject htmlContent = Instantiate(pushInfoPrefab);
 							htmlContent.transform.SetParent(pushInfoUI.transform);
 							htmlContent.transform.localScale = Vector3.one;
 							htmlContent.transform.localPosition = Vector3.zero;

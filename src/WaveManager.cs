@@ -40,7 +40,7 @@ public class WaveManager : MonoBehaviour
 		for (int i = 0; i < NumEnemyInWaveMax; i++)
 		{
 			Transform point = SpawnPoints[Random.Range(0, SpawnPoints.Length)];
-			GameObject enemy = (GameObject)Instantiate(Enemies[Random.Range(0, Enemies.Length)], point.position, point.rotation);
+			GameObject enemy = Instantiate(Enemies[Random.Range(0, Enemies.Length)], point.position, point.rotation);
 			// Enemies live under this object, so they go with the game scene when it is unloaded.
 			enemy.transform.SetParent(transform);
 		}

@@ -351,8 +351,6 @@ namespace BelmeDor {
         private void attack()
         {
             float dist = (me.transform.position - at_target.transform.position).magnitude;
-            Vector3 targetForward = (at_target.transform.position - transform.position).normalized;
-            float dot = Vector3.Dot(targetForward, transform.forward);
             // Range is measured to the target itself, not to the approach point.
             if (dist < me.ShootDistance)
             {

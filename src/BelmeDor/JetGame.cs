@@ -138,7 +138,7 @@ namespace BelmeDor
         private Enemy createJet(int jetType){
 			Debug.Log("======C!====");
             Enemy jet = null;
-            GameObject jetGo = GameObject.Instantiate(m_JetPrefabs[jetType], m_JetPool) as GameObject;
+            GameObject jetGo = GameObject.Instantiate(m_JetPrefabs[jetType], m_JetPool);
 
             // The health bar UI under each jet is turned to face the player.
             LookAt look = jetGo.transform.Find("Blood/FightRoleUIPanel").GetComponent<LookAt>();

@@ -82,7 +82,7 @@ namespace BelmeDor
                     case GameName.FishCapture:break;
                     case GameName.JetWar: 
                         m_CurHp = value;
-                        SingleClass<JetGame>.Instance.JetPanel.HpSlider.fillAmount = (float)m_CurHp / (float)SingleClass<JetGame>.Instance.PlayerHp;
+                        SingleClass<JetGame>.Instance.JetPanel.HpSlider.fillAmount = (float)m_CurHp / SingleClass<JetGame>.Instance.PlayerHp;
                         break;
                     case GameName.AlientShoot:break;
                 }
@@ -136,8 +136,7 @@ namespace BelmeDor
             m_Muzzle = new Transform[muzzleNum];
             for (int i = 0; i < muzzleNum; i++)
             {
-                Transform muzzle = transform.Find("Muzzle" + i);
-                m_Muzzle[i] = muzzle;
+                m_Muzzle[i] = transform.Find("Muzzle" + i);
             }
 
             m_BulletPool = new Transform[bulletNum];
@@ -148,11 +147,9 @@ namespace BelmeDor
                 Transform bulletPool = GameManager.Instance.GetPool(bulletName + "Pool" + bulletIdx);
                 m_BulletPool[bulletIdx] = bulletPool;
 
-                GameObject bullet = Resources.Load<GameObject>("Prefabs/Bullets/" + bulletName + bulletIdx);
-                m_Bullet[bulletIdx] = bullet;
+                m_Bullet[bulletIdx] = Resources.Load<GameObject>("Prefabs/Bullets/" + bulletName + bulletIdx);
 
-                AudioClip clip = Resources.Load<AudioClip>("Sound/" + bulletName + bulletIdx);
-                m_ShootSound[bulletIdx] = clip;
+                m_ShootSound[bulletIdx] = Resources.Load<AudioClip>("Sound/" + bulletName + bulletIdx);
 
                 m_BulletsInPool.Add(bulletIdx,new List<GameObject>());
                 foreach (Transform tran in bulletPool)

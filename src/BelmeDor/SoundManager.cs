@@ -84,8 +84,7 @@ namespace BelmeDor
                 mBackSound.Stop();
                 mBackSound.clip = null;
             }
-            AudioClip _clip = Resources.Load<AudioClip>("Sound/"+name);
-            mBackSound.clip = _clip;
+            mBackSound.clip = Resources.Load<AudioClip>("Sound/"+name);
             mBackSound.loop = true;
             mBackSound.Play();
 
@@ -195,10 +194,9 @@ namespace BelmeDor
 
             foreach (var it in mEffectList)
             {
-                float _currentTime = Time.realtimeSinceStartup;
                 // An entry expires once its clip length has passed since start, e.g. a 1.2 s clip
                 // is removed on the first Check at least 1.2 s later.
-                if (_currentTime - it.Value.m_fStartTick >= it.Value.m_fKeepTime)
+                if (Time.realtimeSinceStartup - it.Value.m_fStartTick >= it.Value.m_fKeepTime)
                     _ToBeRemoved.Add(it.Key);
 
             }

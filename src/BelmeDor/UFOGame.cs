@@ -284,7 +284,7 @@ namespace BelmeDor
 
         public void OnHitted(GameObject obj)
         {
-            GameObject explosionTmp = Instantiate(explosion,obj.transform.position,Quaternion.identity);
+            Instantiate(explosion,obj.transform.position,Quaternion.identity);
             // Each hit is worth one point.
             Score++;
             UFOPanel.TxtScore.text = Score.ToString();

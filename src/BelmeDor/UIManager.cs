@@ -108,7 +108,7 @@ namespace BelmeDor
                 // The prefab path is "UI/" plus the enum name, e.g. "UI/MainPanel". A missing
                 // prefab makes Instantiate fail.
                 GameObject prefab = Resources.Load<GameObject>("UI/" + pName.ToString());
-                showPanel = GameObject.Instantiate(prefab) as GameObject;
+                showPanel = GameObject.Instantiate(prefab);
                 showPanel.transform.SetParent(m_PanelRoot);
                 showPanel.transform.localPosition = Vector3.zero;
                 showPanel.transform.localScale = Vector3.one;
