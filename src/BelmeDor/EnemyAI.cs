@@ -71,7 +71,7 @@ namespace BelmeDor {
 
         private void OnTriggerEnter(Collider other)
         {
-            if (other.gameObject.tag == "Bullet")
+            if (other.gameObject.tag == Tags.Bullet.ToString())
             {
                 // OnHitted fires on every Bullet-tagged hit, even when HP is already zero.
                 if (OnHitted != null)

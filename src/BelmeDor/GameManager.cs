@@ -10,12 +10,12 @@ namespace BelmeDor
 {
     /// <summary>
     /// Central game flow owner: opens the main menu, starts each mini-game as an additive scene and
-    /// tracks which game is current. Reached through AppFacade by the name "GameManager".
+    /// tracks which game is current. Reached through AppFacade by the name ManagerName.Game.
     /// </summary>
     public class GameManager : Manager {
 
         //获取游戏主控制器（模式区分）
-        public static GameManager Instance { get { return AppFacade.Instance.GetManager<GameManager>("GameManager"); } }
+        public static GameManager Instance { get { return AppFacade.Instance.GetManager<GameManager>(ManagerName.Game); } }
 
         //是否是开发测试模式
         public bool IsTest;

@@ -26,7 +26,7 @@ namespace BelmeDor
             }
         }
 
-        public static SoundManager Instance { get { return AppFacade.Instance.GetManager<SoundManager>("SoundManager"); } }
+        public static SoundManager Instance { get { return AppFacade.Instance.GetManager<SoundManager>(ManagerName.Sound); } }
 
         //背景音乐
         private AudioSource mBackSound;

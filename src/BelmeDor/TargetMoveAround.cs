@@ -42,7 +42,7 @@ namespace BelmeDor
 
         private void OnTriggerEnter(Collider other)
         {
-            if (other.gameObject.tag == "Bullet")
+            if (other.gameObject.tag == Tags.Bullet.ToString())
             {
                 Debug.Log("==========");
                 // A bullet takes one HP; the hit after HP reaches zero disables the object, so 5

@@ -114,7 +114,7 @@ namespace BelmeDor
 
         private void OnTriggerEnter(Collider other)
         {
-            if (other.gameObject.tag == "Bullet")
+            if (other.gameObject.tag == Tags.Bullet.ToString())
             {
                 // The hit after HP reaches zero disables the target, so 10 HP takes eleven hits.
                 if (hp > 0)

@@ -13,7 +13,7 @@ namespace BelmeDor
         //单例
         public static UIManager Instance {
             get {
-                return AppFacade.Instance.GetManager<UIManager>("UIManager");
+                return AppFacade.Instance.GetManager<UIManager>(ManagerName.UI);
             }
         }
 
