@@ -225,9 +225,8 @@ namespace BelmeDor {
         float AngleSpeed(float lineSpeed, float radius)
         {
             float radian = lineSpeed / radius;
-            float angle = radian * 360 / (2 * Mathf.PI);
-            float t = 80f;
-            return angle * t;
+            float angle = radian * Mathf.Rad2Deg;
+            return angle * 80f;
         }
 
         public void SwitchToMoveRandom()

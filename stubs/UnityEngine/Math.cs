@@ -184,6 +184,7 @@ namespace UnityEngine
     public static class Mathf
     {
         public const float PI = MathF.PI;
+        public const float Rad2Deg = 180f / PI;
         public const float Infinity = float.PositiveInfinity;
 
         public static float Abs(float f) { return Math.Abs(f); }
