@@ -155,15 +155,15 @@ namespace BelmeDor {
         }
 
         /// <summary>
-        /// Horizontal tangent to the circle. Offset (3,0,4) gives bb = -0.75 and forward
+        /// Horizontal tangent to the circle. Offset (3,0,4) gives tangentZ = -0.75 and forward
         /// (1,0,-0.75), whose dot with the offset is 0. With a zero z offset the tangent is along z.
         /// </summary>
         private Vector3 RatateFoward(bool isClockWise)
         {
             Vector3 moveOffset = me.transform.position - ma_certernPos;
             Vector3 moveOffsetXZ = new Vector3(moveOffset.x, 0, moveOffset.z);
-            float bb = -moveOffsetXZ.x * (moveOffset.z >= 0 ? 1 : -1) / moveOffsetXZ.z;
-            Vector3 targetWorldForward = moveOffsetXZ.z == 0 ? new Vector3(0, 0, moveOffsetXZ.x >= 0 ? -1 : 1) : new Vector3(moveOffset.z >= 0 ? 1 : -1, 0, bb);
+            float tangentZ = -moveOffsetXZ.x * (moveOffset.z >= 0 ? 1 : -1) / moveOffsetXZ.z;
+            Vector3 targetWorldForward = moveOffsetXZ.z == 0 ? new Vector3(0, 0, moveOffsetXZ.x >= 0 ? -1 : 1) : new Vector3(moveOffset.z >= 0 ? 1 : -1, 0, tangentZ);
             return targetWorldForward * (isClockWise ? 1 : -1);
         }
         Vector3 ma_awayTargetPos;

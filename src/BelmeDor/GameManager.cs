@@ -370,7 +370,7 @@ namespace BelmeDor
                 EnterGame(name, 1);
                 return;
             }
-            int m_maxRound = GetGameMaxRound(name);
+            int maxRound = GetGameMaxRound(name);
             ChoseRoundPanel panel = UIManager.Instance.ShowPanel<ChoseRoundPanel>(PanelName.ChoseRoundPanel);
             panel.BtnBack.onClick.AddListener(() =>
             {
@@ -384,7 +384,7 @@ namespace BelmeDor
                 // Copied into a local variable so each lambda captures its own round number, not
                 // the shared loop counter.
                 int round = i + 1;
-                if (round <= m_maxRound)
+                if (round <= maxRound)
                 {
                     panel.RoundButtons[i].interactable = true;
                     panel.RoundButtons[i].onClick.AddListener(() =>

@@ -249,7 +249,7 @@ namespace BelmeDor
             }
         }
 
-        #region fog
+        #region test-mode mouse look
         public float sensitivityX = 10F;
         public float sensitivityY = 10F;
 
