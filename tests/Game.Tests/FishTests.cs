@@ -82,10 +82,12 @@ namespace Game.Tests
         public void ShotsHitAndKillAFish()
         {
             Enter(1);
-            // the fish hold still and no new ones come, so none crosses the line of fire to the nearest
+            // the fish hold still and no new ones come, and the others are put away: a neighbour of the
+            // nearest can stand in the line of fire to it
             FishGame.Instance.enabled = false;
             foreach (var f in Fish()) f.GetComponent<EnemyAI>().state = AIState.NONE;
             var fish = Fish().OrderBy(f => f.transform.position.magnitude).First();
+            foreach (var f in Fish()) if (f != fish) f.SetActive(false);
             fish.name = "Target";
             Run("aim Pool/Fishes/Target");
             Run("key Space");
